@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+[CreateAssetMenu]
+public class LightProbeData : ScriptableObject
+{
+   public LightProbes probes;
+}
