@@ -35,7 +35,7 @@ public class EffectManager : Singleton<EffectManager>
         PrewarmEffects();
     }
 
-    public void InstantiateEffect(PhysicMaterial surface, Vector3 position, Vector3 normal, Transform parent)
+    public void InstantiateEffect(PhysicMaterial surface, Vector3 position, Vector3 normal, Transform parent = null)
     {
         if (surface == null)
         {
@@ -44,7 +44,7 @@ public class EffectManager : Singleton<EffectManager>
         InstantiateEffect(GetPool(surface.name), position, normal, parent, 3.0f);
     }
 
-    public void InstantiateEffect(string surface, Vector3 position, Vector3 normal, Transform parent)
+    public void InstantiateEffect(string surface, Vector3 position, Vector3 normal, Transform parent = null)
     {
         if (surface.Length == 0)
         {

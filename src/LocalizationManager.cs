@@ -8,12 +8,12 @@ using JetBrains.Annotations;
 public class LocalizationManager : Singleton<LocalizationManager>
 {
 	[HideInInspector]
-	public BinaryLocalization LocalizationData;
+	public Localization LocalizationData;
 	public SystemLanguage LanduageOverride;
 
 	private void InitOnAwake()
 	{
-		LocalizationData = BinarySerializer.DeserializeResources("Localization", false) as BinaryLocalization;
+		LocalizationData = BinarySerializer.DeserializeResources("Localization", false) as Localization;
 	}
 
 	public string Localize(string ID)

@@ -80,6 +80,7 @@ public class LoginManager : MonoBehaviour
 			PlayerBinaryDataManager.PlayerData.PlayerID = PlayerId;
 			PlayerBinaryDataManager.SaveBinaryPrefs();
 		}
+		Singleton<Dispather>.GetInstance().Leaderboards.LoadLeaderboards(OnLeaderBoardsLoaded, OnLeaderBoardsFailed);
 	}
 
 	private void OnLeaderBoardsLoaded()

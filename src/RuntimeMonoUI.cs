@@ -11,7 +11,7 @@ public abstract class RuntimeMonoUI : MonoBehaviour
     public abstract void Construct();
     public abstract void Destruct();
 
-    public static GameObject Create<T>(string objectName, Transform parent) where T:RuntimeMonoUI
+    public static GameObject Create<T>(string objectName, Transform parent = null) where T:RuntimeMonoUI
     {
         GameObject _gameobject = new GameObject(objectName);
         if(parent != null)

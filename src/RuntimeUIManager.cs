@@ -251,6 +251,7 @@ public class RuntimeUIManager : Singleton<RuntimeUIManager> {
 
 
     void TryToConnectInternal() {
+        Singleton<Dispather>.GetInstance().PlayerServices.Login();
     }
 
     /// <summary>

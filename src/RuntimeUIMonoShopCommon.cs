@@ -224,7 +224,7 @@ public abstract class RuntimeUIMonoShopCommon : RuntimeMonoUI
     // The balance block is only built when player services are connected or the shop is in offline
     // mode. Otherwise BalanceValue and PlusBalance are not assigned here and FillTopRow skips
     // them.
-    if (Singleton<Dispather>.GetInstance().PlayerServices.ConnectedNow || Singleton<Dispather>.GetInstance().CurrentShop == ShopMode.Offline)
+    if (Singleton<Dispather>.GetInstance().PlayerServices.ConnectedNow || Singleton<Dispather>.GetInstance().CurrentShop == Dispather.ShopEngines.Offline)
     {
       Transform t_balance = t_top
         .BuildRect("Balance", new Vector4(0.3875f, 0.6125f, 0.0f, 1.0f), UIStyleDefault.ZeroOffset)

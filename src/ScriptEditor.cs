@@ -191,9 +191,9 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
     /// Holds the parsed steps and the dialogue table; ShowDialogue appends to its Dialogues list at
     /// run time.
     /// </summary>
-    public BinaryGameScript binaryScript;
+    public GameScript binaryScript;
 
-    public BinaryLocalization localization;
+    public Localization localization;
 
     /// <summary>
     /// Splits at whitespace that follows ., ! or ?, keeping the punctuation with its sentence:
@@ -252,16 +252,16 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
         // also takes the legacy path.
         if (BinaryGameDatAsset.text.Length > 20 && BinaryGameDatAsset.text.Substring(0, 20).Contains("Script"))
         {
-            binaryScript = JsonUtility.FromJson<BinaryGameScript>(BinaryGameDatAsset.text);
+            binaryScript = JsonUtility.FromJson<GameScript>(BinaryGameDatAsset.text);
         }
         else
         {
             Debug.LogWarning("Obsolete level script format - please reimport");
             if (BinaryGameDatAsset == null)
             {
-                binaryScript = BinarySerializer.DeserializeResources(this.gameObject.scene.name, false) as BinaryGameScript;
+                binaryScript = BinarySerializer.DeserializeResources(this.gameObject.scene.name, false) as GameScript;
             }
-            else binaryScript = BinarySerializer.DeserializeAsset(BinaryGameDatAsset, false) as BinaryGameScript;
+            else binaryScript = BinarySerializer.DeserializeAsset(BinaryGameDatAsset, false) as GameScript;
             if (binaryScript == null)
             {
                 Singleton<Dispather>.GetInstance().Logger.WriteLog("Cannot find Level GameScript");

@@ -106,11 +106,12 @@ public class UIData : MonoBehaviour {
 
     void UpdateXP()
     {
-
+        int level = Singleton<StatisticsManager>.GetInstance().GetLevelByXP(Singleton<StatisticsManager>.GetInstance().XP);
+        XPSlider.value = Mathf.InverseLerp(Singleton<StatisticsManager>.GetInstance().GetLevelValue(level), Singleton<StatisticsManager>.GetInstance().GetLevelValue(level + 1), Singleton<StatisticsManager>.GetInstance().XP);
     }
 	
     void UpdateLevel()
     {
-
+        Level.text = Singleton<StatisticsManager>.GetInstance().PlayerLevel.ToString();
     }
 }

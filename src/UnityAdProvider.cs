@@ -46,9 +46,8 @@ public class UnityAdProvider : Singleton<UnityAdProvider>, IAdProvider
 
                     return true;
                 }
+                return false;
             }
-            // Returns true even when the limit is reached and a day has not passed, so the limit
-            // never blocks.
             return true;            
         }
     }

@@ -76,6 +76,10 @@ namespace RalvoVel
             rect.offsetMin = new Vector2(Offsets.x, Offsets.z);
             return g.transform;
         }
+        public static Transform BuildRect(this Transform parent, string name, Vector4? Anchors = null)
+        {
+            return parent.BuildRect(name, Anchors ?? UIStyleDefault.FillRect, UIStyleDefault.ZeroOffset);
+        }
         /// <summary>
         /// Same as the overload above, but the pivot is set first; the pivot is the point the rect
         /// scales and rotates around.
@@ -99,7 +103,7 @@ namespace RalvoVel
         /// Tints and assigns a sprite on t's own GameObject. preserveAspect is always on, so
         /// non-square sprites are letterboxed inside the rect instead of stretched.
         /// </summary>
-        public static Transform AddImage(this Transform t, Color color, Sprite sprite, Image.Type type = Image.Type.Simple)      //Ajoute un element d'image
+        public static Transform AddImage(this Transform t, Color color, Sprite sprite = null, Image.Type type = Image.Type.Simple)      //Ajoute un element d'image
         {
             Image img = t.gameObject.AddComponent<Image>();
             img.color = color;
@@ -111,13 +115,13 @@ namespace RalvoVel
         /// <summary>
         /// SVG counterpart of AddImage; here the caller decides whether aspect is preserved.
         /// </summary>
-        public static Transform AddImage(this Transform t, Color color, SVGImporter.SVGAsset sprite, bool preserveaspect = true, SVGImporter.SVGImage.Type type = SVGImporter.SVGImage.Type.Simple)      //Ajoute un element d'image
+        public static Transform AddImage(this Transform t, Color color, SVGImporter.SVGAsset sprite, bool preserveaspect = true, SVGImporter.SVGImage.Type slicingType = SVGImporter.SVGImage.Type.Simple)      //Ajoute un element d'image
         {
             SVGImporter.SVGImage img = t.gameObject.AddComponent<SVGImporter.SVGImage>();
             img.color = color;
             img.vectorGraphics = sprite;
             img.preserveAspect = preserveaspect;
-            img.type = type;
+            img.type = slicingType;
             return t;
         }
 
@@ -411,15 +415,15 @@ namespace RalvoVel
         /// AddLayoutElement(prew: 120) sets only preferredWidth to 120, and any value of -1 or
         /// below is ignored.
         /// </summary>
-        public static Transform AddLayoutElement(this Transform t, float minw = -1f, float minh = -1f, float prew = -1f, float preh = -1f, float flexw = -1f, float flexh = -1f)//Ajoute un composant layout
+        public static Transform AddLayoutElement(this Transform t, float minw = -1f, float minHeight = -1f, float prew = -1f, float preferredHeight = -1f, float flexibleWidth = -1f, float flexibleHeight = -1f)//Ajoute un composant layout
         {
             LayoutElement e = t.gameObject.AddComponent<LayoutElement>();
             if (minw + 1 > Mathf.Epsilon) e.minWidth = minw;
-            if (minh + 1 > Mathf.Epsilon) e.minHeight = minh;
+            if (minHeight + 1 > Mathf.Epsilon) e.minHeight = minHeight;
             if (prew + 1 > Mathf.Epsilon) e.preferredWidth = prew;
-            if (preh + 1 > Mathf.Epsilon) e.preferredHeight = preh;
-            if (flexw + 1 > Mathf.Epsilon) e.flexibleWidth = flexw;
-            if (flexh + 1 > Mathf.Epsilon) e.flexibleHeight = flexh;
+            if (preferredHeight + 1 > Mathf.Epsilon) e.preferredHeight = preferredHeight;
+            if (flexibleWidth + 1 > Mathf.Epsilon) e.flexibleWidth = flexibleWidth;
+            if (flexibleHeight + 1 > Mathf.Epsilon) e.flexibleHeight = flexibleHeight;
             return t;
         }
         /// <summary>

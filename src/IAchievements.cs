@@ -1,0 +1,5 @@
+public interface IAchievements
+{
+    void UnlockAchievements();
+    void UnlockAchievement(AchievementListZD2 achievement);
+}

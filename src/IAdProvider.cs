@@ -1,0 +1,7 @@
+using System;
+
+public interface IAdProvider
+{
+    bool isRewardedAdAvailable { get; }
+    void ShowRewardedAD(Action onclose, Action rewardCallback);
+}

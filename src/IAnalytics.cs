@@ -1,0 +1,5 @@
+public interface IAnalytics
+{
+    void Init();
+    void Send(AnalyticsEvents eventName, params AnalyticsData[] keys);
+}

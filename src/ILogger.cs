@@ -1,0 +1,4 @@
+public interface ILogger
+{
+    void WriteLog(params object[] args);
+}

@@ -1,0 +1,38 @@
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// One live instance of T: found in the scene or made on first use. It survives scene loads unless
+/// T is IDestroyable.
+/// </summary>
+public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
+{
+    private static T _instance;
+
+    public static T GetInstance()
+    {
+        if (_instance == null)
+        {
+            _instance = FindObjectOfType<T>();
+            if (_instance == null)
+                _instance = new GameObject(typeof(T).Name).AddComponent<T>();
+        }
+        return _instance;
+    }
+
+    private void Awake()
+    {
+        if (_instance != null && _instance != this)
+        {
+            Destroy(this);
+            return;
+        }
+        _instance = this as T;
+        if (!(this is IDestroyable))
+            DontDestroyOnLoad(gameObject);
+
+        MethodInfo init = GetType().GetMethod("InitOnAwake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        if (init != null)
+            init.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the CYVERACommon namespace: the scripts only name it in a using line.
+namespace CYVERACommon
+{
+    internal static class CYVERACommonNamespace
+    {
+    }
+}
