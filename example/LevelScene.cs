@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Reflection;
 using RalvoVel;
 using SVGImporter;
@@ -21,7 +20,7 @@ public static class LevelScene
         BuildUI(player);
     }
 
-    // ---------------------------------------------------------------- player
+    #region Player
 
     static GameObject BuildPlayer()
     {
@@ -43,7 +42,9 @@ public static class LevelScene
         return rig;
     }
 
-    // ---------------------------------------------------------------- managers
+    #endregion
+
+    #region Managers
 
     static void BuildManagers(string sceneName, GameObject player)
     {
@@ -63,9 +64,11 @@ public static class LevelScene
         music.FadeIn = true;
 
         var lightmaps = new GameObject("Lightmap_Controller").AddComponent<Lightmap_Controller>();
-        lightmaps.Lightmaps.Add(NewLightmap("Day", Lightmap_Controller._LigtmapType.Day, Object3D("DayLight", lightmaps.transform, new Vector3(0, 10, 0))));
-        lightmaps.Lightmaps.Add(NewLightmap("Night", Lightmap_Controller._LigtmapType.Night, Object3D("NightLight", lightmaps.transform, new Vector3(0, 10, 0))));
-        lightmaps.Lightmaps[1].Objects[0].SetActive(false);
+        var day = Object3D("DayLight", lightmaps.transform, new Vector3(0, 10, 0));
+        var night = Object3D("NightLight", lightmaps.transform, new Vector3(0, 10, 0));
+        night.SetActive(false);
+        lightmaps.Lightmaps.Add(NewLightmap("Day", Lightmap_Controller._LigtmapType.Day, day));
+        lightmaps.Lightmaps.Add(NewLightmap("Night", Lightmap_Controller._LigtmapType.Night, night));
     }
 
     static Lightmap_Controller.Lightmap NewLightmap(string name, Lightmap_Controller._LigtmapType type, GameObject light)
@@ -78,7 +81,9 @@ public static class LevelScene
         return lightmap;
     }
 
-    // ---------------------------------------------------------------- world
+    #endregion
+
+    #region World
 
     static void BuildWorld()
     {
@@ -155,7 +160,6 @@ public static class LevelScene
         Trigger(go, new Vector3(4, 2, 2));
         var agent = go.AddComponent<AI_Agent>();
         agent.BaseHealth = 300;
-        agent.root_bone = go;
         var barricade = go.AddComponent<InteractionTarget_Barricade>();
         barricade.onInteract = new UnityEvent();
         barricade.TimeToFill = 1;
@@ -176,7 +180,6 @@ public static class LevelScene
         boss.TimeToFill = 1;
         boss.text = "Push";
         boss.InteractableByDefault = false;
-        boss.NextScriptStep = true;
         boss.InteractSound = Assets.NewClip("BossFall");
         boss.BossAnimator = Object3D("BossModel", null, new Vector3(10, 0, 34)).AddComponent<Animator>();
     }
@@ -202,11 +205,12 @@ public static class LevelScene
         Trigger(go, new Vector3(3, 2, 3));
         go.AddComponent<NavMeshAgent>();
         var agent = go.AddComponent<AI_Agent_Neutral>();
-        agent.BaseHealth = 100;
         agent.root_bone = Object3D("Hips", go.transform, new Vector3(0, 1, 0));
     }
 
-    // ---------------------------------------------------------------- UI
+    #endregion
+
+    #region UI
 
     static void BuildUI(GameObject player)
     {
@@ -224,9 +228,9 @@ public static class LevelScene
         data.ClipSize = Text(hud, "ClipSize", "");
         data.Ammo = Text(hud, "Ammo", "");
         data.Clip = Rect(hud, "Clip").AddSlider(0, 1, 0, false).GetComponent<Slider>();
-        data.FireButton_Right = Button(hud, "Fire", "<Fire>", () => Fire(CurrentWeapon()));
-        data.Medkit = Button(hud, "Medkit", "+1", () => Fire(Human().Medkit)).GetComponentInChildren<TextMeshProUGUI>();
-        data.Grenades = Button(hud, "Grenade", "+1", () => Fire(Human().Grenade)).GetComponentInChildren<TextMeshProUGUI>();
+        data.FireButton_Right = Button(hud, "Fire", "<Fire>", () => data.Player.CurrentWeapon.Shoot());
+        data.Medkit = Button(hud, "Medkit", "+1", () => data.Player.Medkit.Shoot()).GetComponentInChildren<TextMeshProUGUI>();
+        data.Grenades = Button(hud, "Grenade", "+1", () => data.Player.Grenade.Shoot()).GetComponentInChildren<TextMeshProUGUI>();
         Button(hud, "PauseButton", "||", () => Dispatch(Signal.P_Pause));
         BuildJoystick(hud, "MoveJoystick", Joystick.JoystickType.Movement);
         BuildJoystick(hud, "LookJoystick", Joystick.JoystickType.Look);
@@ -317,9 +321,6 @@ public static class LevelScene
         var pause = manager.Pause.transform;
         Button(pause, "Resume", "<Resume>", () => Dispatch(Signal.P_Release));
         Button(pause, "SettingsButton", "<Settings>", () => Dispatch(Signal.P_Settings));
-        Button(pause, "ReplayCheckpoint", "<ReplayCheckpoint>", () => { manager.UnFreezeTime(); Dispatch(Signal.E_ReplayCheckpoint); });
-        Button(pause, "ReplayLevel", "<ReplayLevel>", () => { manager.UnFreezeTime(); Dispatch(Signal.E_ReplayLevel); });
-        Button(pause, "MainMenu", "<MainMenu>", () => { manager.UnFreezeTime(); Dispatch(Signal.E_Menu); });
         Button(pause, "Abort", "<Exit>", () => { manager.HideGameObject(manager.Pause); Singleton<RuntimeUIManager>.GetInstance().LevelAborted(); });
     }
 
@@ -383,7 +384,9 @@ public static class LevelScene
         stats.StarsHolder.SetActive(false);
     }
 
-    // ---------------------------------------------------------------- helpers
+    #endregion
+
+    #region Helpers
 
     /// <summary>
     /// A blank object at a position in its parent.
@@ -444,18 +447,5 @@ public static class LevelScene
         Singleton<Dispather>.GetInstance().Signal.Dispatch(signal);
     }
 
-    static Agent_Human Human()
-    {
-        return Camera.main.GetComponent<Agent_Human>();
-    }
-
-    static Weapon CurrentWeapon()
-    {
-        return Human().CurrentWeapon;
-    }
-
-    static void Fire(Weapon weapon)
-    {
-        weapon.Shoot();
-    }
+    #endregion
 }

@@ -54,12 +54,8 @@ public static class PlayerControl
         var target = Find(name);
         Transform cam = Camera.main.transform;
         cam.rotation = Quaternion.LookRotation(target.transform.position - cam.position);
-        RaycastHit hit; bool ok = Physics.Raycast(new Ray(cam.position, cam.forward), out hit, 100);
-        var h = Human(); var w = h.CurrentWeapon;
-        Console.WriteLine("DEBUG hit=" + ok + " " + (hit.collider != null ? hit.collider.name + " " + hit.collider.GetType().Name : "none") + " target=" + target.transform.position + " cam=" + cam.position + " weapon=" + w.name + " clip=" + w.Clip + " clipsize=" + w.ClipSize + " ammo=" + w.Ammo + " dmg=" + w.BaseDamage + " shots=" + Singleton<StatisticsManager>.GetInstance().Shots + " hits=" + Singleton<StatisticsManager>.GetInstance().Hits + " kills=" + Singleton<StatisticsManager>.GetInstance().Kills);
     }
 
-    static Agent_Human Human() { return Camera.main.GetComponent<Agent_Human>(); }
     static GameObject Find(string name)
     {
         var target = GameObject.Find(name);

@@ -51,11 +51,6 @@ public class Agent_Human : AI_Agent
             Die();
     }
 
-    public override void TakeDamage(int DamageValue)
-    {
-        Health -= DamageValue;
-    }
-
     /// <summary>
     /// A zombie's bite: counted in the run statistics, then taken as damage.
     /// </summary>

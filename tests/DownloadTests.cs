@@ -1,0 +1,97 @@
+using System;
+using System.Net;
+using System.Threading;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class DownloadTests
+{
+    /// <summary>
+    /// A loopback HTTP server for the bundles: each path is answered with its bytes, or 404.
+    /// </summary>
+    sealed class BundleServer : IDisposable
+    {
+        readonly HttpListener listener = new HttpListener();
+        public readonly string Address;
+
+        public BundleServer(Func<string, byte[]> files)
+        {
+            int port = 20000 + new System.Random().Next(20000);
+            Address = "http://127.0.0.1:" + port + "/Android/";
+            listener.Prefixes.Add(Address);
+            listener.Start();
+            new Thread(() =>
+            {
+                while (listener.IsListening)
+                {
+                    HttpListenerContext context;
+                    try { context = listener.GetContext(); }
+                    catch (Exception) { return; }
+                    byte[] body = files(context.Request.Url.Segments[^1]);
+                    context.Response.StatusCode = body == null ? 404 : 200;
+                    context.Response.ContentLength64 = body == null ? 0 : body.Length;
+                    if (body != null && context.Request.HttpMethod != "HEAD")
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
+        }
+    }
+
+    static AssetBundlesManager StartManager(string address)
+    {
+        var go = new GameObject("AssetBundles");
+        var manager = go.AddComponent<AssetBundlesManager>();
+        manager.text = new GameObject("Text").AddComponent<TextMeshProUGUI>();
+        manager.progressbar = new GameObject("Progress").AddComponent<Slider>();
+        manager.adress = address;
+        manager.bundles = new[] { "weapons.bundle", "levels.bundle" };
+        return manager;
+    }
+
+    static void RunUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 600 && !done(); i++)
+        {
+            EngineLoop.Frame();
+            Thread.Sleep(5);
+        }
+    }
+
+    [Fact]
+    public void BundlesDownloadWithProgress()
+    {
+        Game.Menu();
+        using (var server = new BundleServer(name => new byte[name == "weapons.bundle" ? 300 * 1024 : 224 * 1024]))
+        {
+            var manager = StartManager(server.Address);
+            RunUntil(() => manager.progressbar.value >= 1f);
+            Assert.Equal(1f, manager.progressbar.value);
+            Assert.Equal("Downloaded 0.5/0.5 Mb", manager.text.text);
+            UnityEngine.Object.Destroy(manager.gameObject);
+            EngineLoop.Frame();
+        }
+    }
+
+    [Fact]
+    public void MissingBundleStopsTheDownloadWithNoProgress()
+    {
+        Game.Menu();
+        using (var server = new BundleServer(name => null))
+        {
+            var manager = StartManager(server.Address);
+            EngineLoop.RunSeconds(2f);
+            Assert.Equal(0f, manager.progressbar.value);
+            Assert.Equal("", manager.text.text ?? "");
+            UnityEngine.Object.Destroy(manager.gameObject);
+            EngineLoop.Frame();
+        }
+    }
+}
