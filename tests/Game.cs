@@ -29,6 +29,7 @@ public static class Game
 
     public static void Load(string scene)
     {
+        Time.timeScale = 1f;
         SceneManager.LoadScene(scene);
         EngineLoop.Run(5);
     }
