@@ -56,7 +56,7 @@ public static class LevelScene
         new GameObject("EffectManager").AddComponent<EffectManager>();
         new GameObject("CharacterMoveAndLook").AddComponent<CharacterMoveAndLook>();
         new GameObject("ObjectiveManager").AddComponent<ObjectiveManager>();
-        new GameObject("SetResolution").AddComponent<SetResolution>();
+        new GameObject("GraphicsOptimizer").AddComponent<GraphicsOptimizer>();
 
         var music = new GameObject("Music").AddComponent<BackgroundMusicPlayer>();
         music.Music = Assets.NewClip("Music");
@@ -321,7 +321,7 @@ public static class LevelScene
         var pause = manager.Pause.transform;
         Button(pause, "Resume", "<Resume>", () => Dispatch(Signal.P_Release));
         Button(pause, "SettingsButton", "<Settings>", () => Dispatch(Signal.P_Settings));
-        Button(pause, "Abort", "<Exit>", () => { manager.HideGameObject(manager.Pause); Singleton<RuntimeUIManager>.GetInstance().LevelAborted(); });
+        Button(pause, "Abort", "<Exit>", () => { manager._PauseHide(); Singleton<RuntimeUIManager>.GetInstance().LevelAborted(); });
     }
 
     /// <summary>

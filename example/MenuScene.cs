@@ -20,6 +20,8 @@ public static class MenuScene
         levels.LevelDictionary.Add(NewLevel("Level1", false, "", "Level2"));
         levels.LevelDictionary.Add(NewLevel("Level2", false, "Level1", ""));
         levels.LevelDictionary.Add(NewLevel("Arena1", true, "", ""));
+        // As Unity deserializes it: a serializable field is never null, so no level is current yet.
+        levels.currentLevel = new Levels_Manager.Level();
 
         var runtimeUI = new GameObject("RuntimeUIManager").AddComponent<RuntimeUIManager>();
         // Blank art: every Sprite and SVGAsset field gets a placeholder named after the field.
@@ -142,6 +144,8 @@ public static class MenuScene
         login.Login = Rect(parent, "Login").gameObject;
         login.LoginTip = Label(login.Login.transform, "LoginTip", "<LoginTip>").gameObject;
         login.LogoutTip = Label(login.Login.transform, "LogoutTip", "<LogoutTip>").gameObject;
+        // Nothing in the game drives the sign-in panel: it stays hidden.
+        login.Login.SetActive(false);
 
         login.AchievementsButton = SignalButton(parent, "AchievementsButton", "<Achievements>", Signal.GPG_AchievementsShow);
         login.PlayersTop = Label(parent, "PlayersTop", "<PlayersTop>").gameObject;

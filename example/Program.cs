@@ -42,6 +42,8 @@ public static class Program
         if (booted) return;
         booted = true;
         Assets.AddAll();
+        // The screen is halved once a run, as by a first scene kept alive.
+        UnityEngine.Object.DontDestroyOnLoad(new GameObject("SetResolution").AddComponent<SetResolution>());
         SceneManager.AddScene("Menu", MenuScene.Build);
         foreach (var level in new[] { "Level1", "Level2", "Arena1" })
         {
@@ -73,7 +75,7 @@ public static class Program
                 case "look": PlayerControl.Look(arg); break;
                 case "wait": EngineLoop.RunSeconds(float.Parse(arg, CultureInfo.InvariantCulture)); break;
                 case "quit": Application.Quit(); break;
-                default: output.AppendLine("commands: show, click NAME or LABEL, set NAME VALUE, signal NAME, walk NAME, look NAME, wait SECONDS, quit"); break;
+                default: output.AppendLine("commands: show, click NAME or LABEL, set NAME or LABEL VALUE, signal NAME, walk NAME, look NAME, wait SECONDS, quit"); break;
             }
         }
         catch (Exception e)
@@ -135,9 +137,9 @@ public static class Program
     {
         int space = arg.LastIndexOf(' ');
         string name = arg.Substring(0, space), value = arg.Substring(space + 1);
-        var toggle = UnityEngine.Object.FindObjectsOfType<Toggle>().LastOrDefault(c => c.gameObject.name == name);
-        var slider = UnityEngine.Object.FindObjectsOfType<Slider>().LastOrDefault(c => c.gameObject.name == name);
-        var dropdown = UnityEngine.Object.FindObjectsOfType<Dropdown>().LastOrDefault(c => c.gameObject.name == name);
+        var toggle = Named<Toggle>(name);
+        var slider = Named<Slider>(name);
+        var dropdown = Named<Dropdown>(name);
         if (toggle != null) toggle.isOn = value == "1" || value == "on" || value.Equals("true", StringComparison.OrdinalIgnoreCase);
         else if (slider != null) slider.value = float.Parse(value, CultureInfo.InvariantCulture);
         else if (dropdown != null)
@@ -146,5 +148,15 @@ public static class Program
             dropdown.value = index >= 0 ? index : int.Parse(value);
         }
         else throw new ArgumentException("no active toggle, slider or dropdown named " + name);
+    }
+
+    /// <summary>
+    /// The last active control of that name, else the last one whose row (its parent) has a text of that name.
+    /// </summary>
+    static T Named<T>(string name) where T : Component
+    {
+        var all = UnityEngine.Object.FindObjectsOfType<T>();
+        return all.LastOrDefault(c => c.gameObject.name == name)
+            ?? all.LastOrDefault(c => c.transform.parent != null && c.transform.parent.Cast<Transform>().Any(t => t.GetComponent<TextMeshProUGUI>() != null && t.GetComponent<TextMeshProUGUI>().text == name));
     }
 }

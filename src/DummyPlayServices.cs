@@ -18,6 +18,10 @@ public class DummyPlayServices : Singleton<DummyPlayServices>, IPlayerServices
         get { return _connected; }
     }
 
+    /// <summary>
+    /// Nothing else signs in at start: LoginManager takes up a connection already live, and only
+    /// Reconnect calls Login.
+    /// </summary>
     private void InitOnAwake()
     {
         Login();

@@ -39,7 +39,7 @@ public class RespawnManagerMain : Singleton<RespawnManagerMain>, IRespawner, IDe
 
     /// <summary>
     /// The clone is made inactive, so that its body parts are readied before they are first
-    /// enabled (enabling restores the scale they cache).
+    /// enabled (enabling restores the scale they cache). Each is numbered, to be told apart.
     /// </summary>
     private GameObject CreateEnemy(GameObject prefab, Pool<GameObject> pool)
     {
@@ -47,8 +47,8 @@ public class RespawnManagerMain : Singleton<RespawnManagerMain>, IRespawner, IDe
         GameObject go = Instantiate(prefab);
         prefab.SetActive(true);
 
-        go.name = prefab.name;
         go.transform.SetParent(transform);
+        go.name = prefab.name + transform.childCount;
         go.GetComponent<AI_Agent_Enemy>().pool = pool;
         foreach (Zombie_Damager damager in go.GetComponentsInChildren<Zombie_Damager>(true))
             damager.Init();

@@ -141,6 +141,13 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
         SpawnMob =45,
         EnableMob = 46,
         DisableMob = 47,
+        SpawnDoctorZombie = 70,
+        SpawnWorkerZombie = 71,
+        SpawnOfficeZombie = 72,
+        SpawnHomelessZombie = 73,
+        SpawnMilitaryZombie = 74,
+        SpawnCivillianZombie = 75,
+        SpawnPoliceZombie = 76,
 
         Kill = 50,
 

@@ -11,14 +11,19 @@ using Xunit;
 /// </summary>
 public static class Game
 {
+    /// <summary>
+    /// Saves go to a fresh folder before any test touches them.
+    /// </summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void UseFreshSaves()
+    {
+        string path = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(path);
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", path);
+    }
+
     static Game()
     {
-        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_DATA_PATH")))
-        {
-            string path = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(path);
-            Environment.SetEnvironmentVariable("GAME_DATA_PATH", path);
-        }
         Program.Boot();
     }
 
