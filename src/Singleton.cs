@@ -11,28 +11,42 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 
     public static T GetInstance()
     {
-        if (_instance == null)
-        {
-            _instance = FindObjectOfType<T>();
-            if (_instance == null)
-                _instance = new GameObject(typeof(T).Name).AddComponent<T>();
-        }
-        return _instance;
+        return Find(ref _instance);
     }
 
     private void Awake()
     {
-        if (_instance != null && _instance != this)
+        Register(ref _instance, this);
+    }
+
+    internal static TInstance Find<TInstance>(ref TInstance instance) where TInstance : MonoBehaviour
+    {
+        if (instance == null)
         {
-            Destroy(this);
+            instance = FindObjectOfType<TInstance>();
+            if (instance == null)
+                instance = new GameObject(typeof(TInstance).Name).AddComponent<TInstance>();
+        }
+        return instance;
+    }
+
+    /// <summary>
+    /// Makes self the live instance, or destroys it when another one lives; then calls its
+    /// InitOnAwake, if it has one.
+    /// </summary>
+    internal static void Register<TInstance>(ref TInstance instance, MonoBehaviour self) where TInstance : MonoBehaviour
+    {
+        if (instance != null && instance != self)
+        {
+            Destroy(self);
             return;
         }
-        _instance = this as T;
-        if (!(this is IDestroyable))
-            DontDestroyOnLoad(gameObject);
+        instance = self as TInstance;
+        if (!(self is IDestroyable))
+            DontDestroyOnLoad(self.gameObject);
 
-        MethodInfo init = GetType().GetMethod("InitOnAwake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        MethodInfo init = self.GetType().GetMethod("InitOnAwake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         if (init != null)
-            init.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
+            init.Invoke(self, BindingFlags.DoNotWrapExceptions, null, null, null);
     }
 }

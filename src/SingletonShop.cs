@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -10,28 +9,11 @@ public abstract class SingletonShop<T> : CommonShop where T : CommonShop
 
     public static T GetInstance()
     {
-        if (_instance == null)
-        {
-            _instance = FindObjectOfType<T>();
-            if (_instance == null)
-                _instance = new GameObject(typeof(T).Name).AddComponent<T>();
-        }
-        return _instance;
+        return Singleton<T>.Find(ref _instance);
     }
 
     private void Awake()
     {
-        if (_instance != null && _instance != this)
-        {
-            Destroy(this);
-            return;
-        }
-        _instance = this as T;
-        if (!(this is IDestroyable))
-            DontDestroyOnLoad(gameObject);
-
-        MethodInfo init = GetType().GetMethod("InitOnAwake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        if (init != null)
-            init.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
+        Singleton<T>.Register(ref _instance, this);
     }
 }
