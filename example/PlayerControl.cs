@@ -13,15 +13,14 @@ public static class PlayerControl
     /// Pushes the movement stick toward the named active object, a frame at a time, until the player
     /// touches its collider (or stands at it), then runs two more frames so that its trigger fires.
     /// </summary>
-    public static void Walk(string name)
+    public static string Walk(string name)
     {
         var target = Find(name);
         var player = Singleton<LoadGameplayComponent>.GetInstance().PlayerGO.GetComponent<CharacterController>();
         var stick = UnityEngine.Object.FindObjectsOfType<Joystick>().First(j => j.ControllerType == Joystick.JoystickType.Movement);
         if (!stick.isActiveAndEnabled || Time.timeScale == 0)
         {
-            Console.WriteLine("cannot walk now: moving is off or the game is paused");
-            return;
+            return "cannot walk now: moving is off or the game is paused";
         }
         var collider = target.GetComponent<Collider>();
         int frames = 0;
@@ -43,7 +42,7 @@ public static class PlayerControl
         stick.Vertical = 0;
         stick.Horizontal = 0;
         EngineLoop.Run(2);
-        Console.WriteLine((frames < MaxFrames ? "stopped by " : "did not reach ") + name + " after " + frames + " frames");
+        return (frames < MaxFrames ? "stopped by " : "did not reach ") + name + " after " + frames + " frames";
     }
 
     /// <summary>

@@ -71,7 +71,7 @@ public static class Program
                 case "click": Click(arg); break;
                 case "set": Set(arg); break;
                 case "signal": Dispather.GetInstance().Signal.Dispatch((Signal)Enum.Parse(typeof(Signal), arg)); break;
-                case "walk": PlayerControl.Walk(arg); break;
+                case "walk": output.AppendLine(PlayerControl.Walk(arg)); break;
                 case "look": PlayerControl.Look(arg); break;
                 case "wait": EngineLoop.RunSeconds(float.Parse(arg, CultureInfo.InvariantCulture)); break;
                 case "quit": Application.Quit(); break;

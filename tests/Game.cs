@@ -34,6 +34,9 @@ public static class Game
 
     public static void Load(string scene)
     {
+        // A dialogue is kept across loads: one left open by an earlier test is closed first.
+        var dialogue = UnityEngine.Object.FindObjectOfType<Dialogue>();
+        if (dialogue != null && dialogue.DualogueObject != null) dialogue.DualogueObject.SetActive(false);
         Time.timeScale = 1f;
         SceneManager.LoadScene(scene);
         EngineLoop.Run(5);
