@@ -66,7 +66,7 @@ public class DownloadTests
     }
 
     [Fact]
-    public void BundlesDownloadWithProgress()
+    public void D1_BundlesDownloadWithProgress()
     {
         Game.Menu();
         using (var server = new BundleServer(name => new byte[name == "weapons.bundle" ? 300 * 1024 : 224 * 1024]))

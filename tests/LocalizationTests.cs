@@ -20,7 +20,7 @@ public class LocalizationTests
     }
 
     [Fact]
-    public void LocalizeFollowsTheDeviceLanguageWithEnglishFallback()
+    public void M8_LocalizeFollowsTheDeviceLanguageWithEnglishFallback()
     {
         Game.Menu();
         var l = Singleton<LocalizationManager>.GetInstance();
@@ -32,7 +32,7 @@ public class LocalizationTests
     }
 
     [Fact]
-    public void LocalizeUITextTranslatesItsLabelOnAwake()
+    public void M8_LocalizeUITextTranslatesItsLabelOnAwake()
     {
         Game.Menu();
         string text = WithLanguage("ru_RU.UTF-8", () =>

@@ -6,7 +6,7 @@ using Xunit;
 public class ServicesTests
 {
     [Fact]
-    public void DispatherPicksItsServicesAndStartsAnalyticsAndTheShop()
+    public void S8_DispatherPicksItsServicesAndStartsAnalyticsAndTheShop()
     {
         Game.Menu();
         var d = Dispather.GetInstance();
@@ -23,7 +23,7 @@ public class ServicesTests
     }
 
     [Fact]
-    public void SignalsAddRemoveAndDispatch()
+    public void S8_SignalsAddRemoveAndDispatch()
     {
         Game.Menu();
         var signals = Dispather.GetInstance().Signal;
