@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation, bool worldStays = false)
+        internal static Object Clone(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -26,9 +26,6 @@ namespace UnityEngine
                 copy.isAsset = false;
                 copy.sceneRef = SceneManagement.SceneManager.GetActiveScene();
                 foreach (var p in map.Where(p => p.Key is Component).ToList()) CopyFields(p.Key, p.Value, map);
-                if (parent != null) copy.transform.SetParent(parent, worldStays);
-                if (position.HasValue) copy.transform.position = position.Value;
-                if (rotation.HasValue) copy.transform.rotation = rotation.Value;
             });
             return map[original];
         }

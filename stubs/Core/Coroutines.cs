@@ -46,7 +46,7 @@ namespace UnityEngine
                 if (c.done) break;
                 if (!more) { c.stack.Pop(); continue; }
                 object y = e.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { c.stack.Push(nested); continue; }
+                if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
                 c.waitingFor = y;
                 c.frame = Time.frameCount;
                 if (y is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;

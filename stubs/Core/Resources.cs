@@ -29,7 +29,6 @@ namespace UnityEngine
             assets.Add(new KeyValuePair<string, Object>(path.Trim('/'), asset));
         }
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
         public static Object Load(string path, Type systemTypeInstance)

@@ -18,11 +18,5 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return sceneName; } }
         public int buildIndex { get { return handle == 0 ? -1 : index; } }
-        public bool isLoaded { get { return handle != 0; } }
-
-        public static bool operator ==(Scene lhs, Scene rhs) { return lhs.handle == rhs.handle; }
-        public static bool operator !=(Scene lhs, Scene rhs) { return lhs.handle != rhs.handle; }
-        public override bool Equals(object other) { return other is Scene s && s.handle == handle; }
-        public override int GetHashCode() { return handle; }
     }
 }

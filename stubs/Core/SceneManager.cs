@@ -7,8 +7,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single = 0,
-        Additive = 1
+        Single = 0
     }
 
     public static class SceneManager
@@ -17,7 +16,6 @@ namespace UnityEngine.SceneManagement
         static Scene active = new Scene("", -1, 1);
         static int lastHandle = 1;
         static int pending = -1;
-        static LoadSceneMode pendingMode;
 
         /// <summary>Adds a scene at the next build index; its builder creates the scene's objects.</summary>
         public static void AddScene(string name, Action builder) { scenes.Add(new KeyValuePair<string, Action>(name, builder)); }
@@ -26,10 +24,10 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(scenes.FindIndex(s => s.Key == sceneName), mode, sceneName); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(sceneBuildIndex, mode, "#" + sceneBuildIndex); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(scenes.FindIndex(s => s.Key == sceneName), sceneName); }
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(sceneBuildIndex, "#" + sceneBuildIndex); }
 
-        static void LoadScene(int index, LoadSceneMode mode, string asked)
+        static void LoadScene(int index, string asked)
         {
             if (index < 0 || index >= scenes.Count)
             {
@@ -37,21 +35,17 @@ namespace UnityEngine.SceneManagement
                 return;
             }
             pending = index;
-            pendingMode = mode;
         }
 
-        /// <summary>Runs a load that is due: clears the old scene (Single), runs the builder, then wakes its objects.</summary>
+        /// <summary>Runs a load that is due: clears the old scene, runs the builder, then wakes its objects.</summary>
         internal static void LoadPending()
         {
             if (pending < 0) return;
             int index = pending;
-            LoadSceneMode mode = pendingMode;
             pending = -1;
-            if (mode == LoadSceneMode.Single)
-                foreach (GameObject g in Life.SceneObjects().Where(g => g.transform.parent == null && g.sceneRef.handle != Scene.DontDestroyOnLoad.handle).ToList())
-                    Life.DestroyNow(g);
-            var scene = new Scene(scenes[index].Key, index, ++lastHandle);
-            if (mode == LoadSceneMode.Single) active = scene;
+            foreach (GameObject g in Life.SceneObjects().Where(g => g.transform.parent == null && g.sceneRef.handle != Scene.DontDestroyOnLoad.handle).ToList())
+                Life.DestroyNow(g);
+            active = new Scene(scenes[index].Key, index, ++lastHandle);
             Life.Build(scenes[index].Value);
         }
     }

@@ -8,8 +8,6 @@ namespace UnityEngine
     {
         readonly byte[] data;
 
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes, string name) { data = bytes; this.name = name; }
 
         public byte[] bytes { get { return (byte[])data.Clone(); } }

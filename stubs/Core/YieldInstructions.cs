@@ -1,6 +1,4 @@
 // Stand-in for Unity's yield instructions: what a coroutine may wait on.
-using System.Collections;
-
 namespace UnityEngine
 {
     public class YieldInstruction { }
@@ -12,11 +10,8 @@ namespace UnityEngine
     }
 
     /// <summary>Keeps its coroutine waiting while keepWaiting is true.</summary>
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
     }
 }

@@ -14,8 +14,6 @@ namespace UnityEngine
         private readonly Task task;
         private long received;
         private long length = -1;
-        private byte[] data;
-        private string failure;
 
         public WWW(string url)
         {
@@ -42,16 +40,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes
-        {
-            get { return isDone ? data : null; }
-        }
-
-        public string error
-        {
-            get { return isDone ? failure : null; }
-        }
-
         public override bool keepWaiting
         {
             get { return !isDone; }
@@ -64,36 +52,29 @@ namespace UnityEngine
                 Uri uri = new Uri(url);
                 if (uri.IsFile)
                 {
-                    data = await File.ReadAllBytesAsync(uri.LocalPath);
+                    await File.ReadAllBytesAsync(uri.LocalPath);
                     return;
                 }
                 using (HttpResponseMessage response = await Client.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead))
                 {
                     if (!response.IsSuccessStatusCode)
                     {
-                        data = new byte[0];
-                        failure = (int)response.StatusCode + " " + response.ReasonPhrase;
                         return;
                     }
                     Interlocked.Exchange(ref length, response.Content.Headers.ContentLength ?? -1);
                     using (Stream stream = await response.Content.ReadAsStreamAsync())
-                    using (MemoryStream memory = new MemoryStream())
                     {
                         byte[] buffer = new byte[81920];
                         int read;
                         while ((read = await stream.ReadAsync(buffer, 0, buffer.Length)) > 0)
                         {
-                            memory.Write(buffer, 0, read);
                             Interlocked.Add(ref received, read);
                         }
-                        data = memory.ToArray();
                     }
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                data = new byte[0];
-                failure = e.Message;
             }
         }
     }

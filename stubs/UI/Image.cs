@@ -7,8 +7,7 @@ namespace UnityEngine.UI
         {
             Simple,
             Sliced,
-            Tiled,
-            Filled
+            Tiled
         }
 
         public Sprite sprite { get; set; }

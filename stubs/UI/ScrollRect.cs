@@ -7,7 +7,6 @@ namespace UnityEngine.UI
     {
         public enum MovementType
         {
-            Unrestricted,
             Elastic,
             Clamped
         }
@@ -15,7 +14,6 @@ namespace UnityEngine.UI
         public enum ScrollbarVisibility
         {
             Permanent,
-            AutoHide,
             AutoHideAndExpandViewport
         }
 

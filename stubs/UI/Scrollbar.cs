@@ -6,9 +6,7 @@ namespace UnityEngine.UI
         public enum Direction
         {
             LeftToRight,
-            RightToLeft,
-            BottomToTop,
-            TopToBottom
+            BottomToTop
         }
 
         [SerializeField] private float m_Value;

@@ -16,7 +16,6 @@ namespace UnityEngine
 
     public enum VerticalWrapMode
     {
-        Truncate,
-        Overflow
+        Truncate
     }
 }

@@ -15,11 +15,6 @@ namespace UnityEngine.Events
             calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            if (calls != null) calls.Remove(call);
-        }
-
         public void RemoveAllListeners()
         {
             calls = null;

@@ -8,7 +8,6 @@ namespace UnityEngine
         [SerializeField] private float _height = 2f;
 
         public Vector3 center { get { return _center; } set { _center = value; } }
-        public float radius { get { return _radius; } set { _radius = value; } }
         public float height { get { return _height; } set { _height = value; } }
 
         /// <summary>Moves the transform by motion; nothing stops it.</summary>
@@ -26,9 +25,6 @@ namespace UnityEngine
 
     public enum CollisionFlags
     {
-        None = 0,
-        Sides = 1,
-        Above = 2,
-        Below = 4
+        None = 0
     }
 }

@@ -31,7 +31,6 @@ namespace UnityEngine
         public void SetVector(string name, Vector4 value) { properties[name] = value; }
 
         public float GetFloat(string name) { return Get(name, 0f); }
-        public int GetInt(string name) { return (int)Get(name, 0f); }
         public Color GetColor(string name) { return Get(name, Color.white); }
         public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
 

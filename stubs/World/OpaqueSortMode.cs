@@ -4,7 +4,6 @@ namespace UnityEngine.Rendering
     public enum OpaqueSortMode
     {
         Default = 0,
-        FrontToBack = 1,
-        NoDistanceSort = 2
+        FrontToBack = 1
     }
 }
