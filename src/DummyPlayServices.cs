@@ -19,8 +19,7 @@ public class DummyPlayServices : Singleton<DummyPlayServices>, IPlayerServices
     }
 
     /// <summary>
-    /// Nothing else signs in at start: LoginManager takes up a connection already live, and only
-    /// Reconnect calls Login.
+    /// Nothing else signs in at start: LoginManager takes up a connection already live.
     /// </summary>
     private void InitOnAwake()
     {

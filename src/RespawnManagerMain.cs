@@ -109,14 +109,9 @@ public class RespawnManagerMain : Singleton<RespawnManagerMain>, IRespawner, IDe
         Spawning = false;
     }
 
-    /// <summary>
-    /// The arena spawns faster, and starts spawning if it has not started yet.
-    /// </summary>
     public void ArenaOn()
     {
         Arena = true;
-        if (!Spawning)
-            StartSpawn();
     }
 
     public void ArenaOff()

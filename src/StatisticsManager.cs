@@ -9,7 +9,7 @@ using UnityEngine;
 public class StatisticsManager : Singleton<StatisticsManager>
 {
     public const int KillXP = 10;
-    public const int MaxLevel = 25;
+    private const int MaxLevel = 25;
 
     public int Shots;
     public int Hits;

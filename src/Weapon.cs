@@ -438,7 +438,7 @@ public class Weapon : MonoBehaviour
     /// <summary>
     /// Fills the clip from Ammo after ReloadTime; free when the ammo type is None.
     /// </summary>
-    public void Reload()
+    private void Reload()
     {
         int count = (int)ClipSize - Clip;
         if (CollectableClipID != AmmoType.None)
