@@ -31,19 +31,22 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     }
 
     /// <summary>
-    /// Makes self the live instance, or destroys it when another one lives; then calls its
-    /// InitOnAwake, if it has one.
+    /// Makes self the live instance, or destroys it when another one lives and lets the live one
+    /// take the new scene's wiring; then calls the live instance's InitOnAwake, if it has one.
     /// </summary>
     internal static void Register<TInstance>(ref TInstance instance, MonoBehaviour self) where TInstance : MonoBehaviour
     {
         if (instance != null && instance != self)
         {
             Destroy(self);
-            return;
+            self = instance;
         }
-        instance = self as TInstance;
-        if (!(self is IDestroyable))
-            DontDestroyOnLoad(self.gameObject);
+        else
+        {
+            instance = self as TInstance;
+            if (!(self is IDestroyable))
+                DontDestroyOnLoad(self.gameObject);
+        }
 
         MethodInfo init = self.GetType().GetMethod("InitOnAwake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         if (init != null)

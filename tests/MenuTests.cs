@@ -166,6 +166,7 @@ public class MenuTests
     [Fact]
     public void M7_LoginPanelConnectsDisconnectsAndReconnects()
     {
+        Game.Load("Level1");
         Game.Menu();
         var services = Dispather.GetInstance().PlayerServices;
         PlayerBinaryDataManager.PlayerData.XP = (int)Dispather.GetInstance().Leaderboards.GetCurrentPlayerScore(LeaderboardID.PlayersTop);
@@ -181,9 +182,7 @@ public class MenuTests
         Assert.NotNull(Game.Find("ReconnectButton"));
         Assert.Null(Game.Find("UserInfo"));
 
-        // The Reconnect signal's handler; RuntimeUIManager listens only on the first scene's Signals.
-        RuntimeUIManager.GetInstance().SendMessage("TryToConnect");
-        EngineLoop.Run(5);
+        Do("click ReconnectButton");
         Assert.True(services.ConnectedNow);
         Assert.NotNull(Game.Find("UserInfo"));
         Assert.Null(Game.Find("ReconnectButton"));

@@ -119,8 +119,10 @@ public class ShopTests
     public void S4_CoinPackTileCallsThePurchaseAndCloses()
     {
         Fresh();
-        // As S_BuyCoins calls it: RuntimeUIManager adds that listener only to the first scene's Signals.
-        Singleton<RuntimeUIManager>.GetInstance().BuyCoins();
+        Game.Load("Level1");
+        Game.Menu();
+        Game.Do("click BuyCoinsButton");
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == "BuyCoins");
         Assert.Equal(6, Game.Find("Row1").transform.childCount + Game.Find("Row2").transform.childCount);
         int before = Events.Events.Count;
         Game.Do("click currency_big_pack");
