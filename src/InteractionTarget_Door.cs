@@ -290,7 +290,7 @@ public class InteractionTarget_Door : InteractionTarget
 		// A locked door only clears its prompt and registers nothing.
 		if (!isLocked)
 		{
-			Singleton<InteractionManager>.GetInstance().SetTarget(this, TimeToFill, State == _State.Close ? "Close" : CallDelay > Mathf.Epsilon ? "Call" : "Open", true);
+			Singleton<InteractionManager>.GetInstance().SetTarget(this, TimeToFill, State == _State.Open ? "Close" : CallDelay > Mathf.Epsilon ? "Call" : "Open", true);
 		}
 	}
 

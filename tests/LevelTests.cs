@@ -100,12 +100,16 @@ public class LevelTests
         Run("walk Door");
         Assert.Null(Game.Find("InteractionPrompt"));
         Run("walk Switch", "click InteractionPrompt", "wait 1.5", "wait 2.5", "wait 3.5", "click DialogueOK", "walk Door");
-        Assert.NotNull(Game.Find("InteractionPrompt"));
+        Assert.Equal(Localize("<Call>"), PromptText());
         Run("click InteractionPrompt", "wait 1.5");
         Assert.Equal("Wait", Game.Find("DoorButton").GetComponent<MeshRenderer>().sharedMaterial.name);
         Assert.Equal(0, Game.Find("DoorPanel").transform.localPosition.y);
         Run("wait 4");
         Assert.Equal(2.5f, Game.Find("DoorPanel").transform.localPosition.y, 3);
+        Assert.Equal(Localize("<Close>"), PromptText());
+        Run("click InteractionPrompt", "wait 4");
+        Assert.Equal(0, Game.Find("DoorPanel").transform.localPosition.y, 3);
+        Assert.Equal(Localize("<Open>"), PromptText());
     }
 
     [Fact]
