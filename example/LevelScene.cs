@@ -229,6 +229,7 @@ public static class LevelScene
         data.Ammo = Text(hud, "Ammo", "");
         data.Clip = Rect(hud, "Clip").AddSlider(0, 1, 0, false).GetComponent<Slider>();
         data.FireButton_Right = Button(hud, "Fire", "<Fire>", () => data.Player.CurrentWeapon.Shoot());
+        Button(hud, "SwitchWeapon", "<->", () => data.Player.SwitchWeapon());
         data.Medkit = Button(hud, "Medkit", "+1", () => data.Player.Medkit.Shoot()).GetComponentInChildren<TextMeshProUGUI>();
         data.Grenades = Button(hud, "Grenade", "+1", () => data.Player.Grenade.Shoot()).GetComponentInChildren<TextMeshProUGUI>();
         Button(hud, "PauseButton", "||", () => Dispatch(Signal.P_Pause));

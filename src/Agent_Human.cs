@@ -20,7 +20,22 @@ public class Agent_Human : AI_Agent
         }
     }
 
-    public Weapon CurrentWeapon;
+    /// <summary>
+    /// The weapon the HUD fires; its rounds show on the HUD's weapon panel while it is current.
+    /// </summary>
+    public Weapon CurrentWeapon
+    {
+        get { return _CurrentWeapon; }
+        set
+        {
+            if (_CurrentWeapon != null)
+                _CurrentWeapon.onAmmoChanged -= ShowAmmo;
+            _CurrentWeapon = value;
+            _CurrentWeapon.onAmmoChanged += ShowAmmo;
+            ShowAmmo();
+        }
+    }
+
     public List<WeaponSlot> WeaponSlots = new List<WeaponSlot>();
     public bool HasExtraWeapon;
 
@@ -33,6 +48,7 @@ public class Agent_Human : AI_Agent
     /// </summary>
     public List<string> Collected = new List<string>();
 
+    private Weapon _CurrentWeapon;
     private AudioSource Source;
     private bool isDead;
 
@@ -69,6 +85,30 @@ public class Agent_Human : AI_Agent
             return;
         isDead = true;
         Singleton<RuntimeUIManager>.GetInstance().LevelFailed();
+    }
+
+    /// <summary>
+    /// Makes the next slot's weapon current: light, heavy, the extra weapon when there is one, then
+    /// light again.
+    /// </summary>
+    public void SwitchWeapon()
+    {
+        int current = WeaponSlots.FindIndex(slot => slot.SlotWeapon == CurrentWeapon);
+        CurrentWeapon = WeaponSlots[(current + 1) % WeaponSlots.Count].SlotWeapon;
+    }
+
+    /// <summary>
+    /// The HUD's weapon panel: rounds in the clip, the reserve, and how full the clip is (a weapon
+    /// without a clip shows it full).
+    /// </summary>
+    void ShowAmmo()
+    {
+        UIData hud = FindObjectOfType<UIData>();
+        if (hud == null)
+            return;
+        hud.ClipSize.text = CurrentWeapon.Clip.ToString();
+        hud.Ammo.text = CurrentWeapon.Ammo.ToString();
+        hud.Clip.value = CurrentWeapon.ClipSize > 0 ? CurrentWeapon.Clip / CurrentWeapon.ClipSize : 1;
     }
 
     /// <summary>

@@ -102,7 +102,6 @@ public class Weapon : MonoBehaviour
     public List<Sight> Sights = new List<Sight>();
     public SightType CurrentSight;
 
-    public int Clip;
     public Action onAmmoChanged;
 
     private const float GrenadeRadius = 4f;
@@ -112,9 +111,21 @@ public class Weapon : MonoBehaviour
     private static List<string> Header;
     private static List<string[]> Rows;
 
+    private int _Clip;
     private int _Ammo;
     private float NextFire;
     private bool Reloading;
+
+    public int Clip
+    {
+        get { return _Clip; }
+        set
+        {
+            _Clip = value;
+            if (onAmmoChanged != null)
+                onAmmoChanged();
+        }
+    }
 
     public virtual int Ammo
     {

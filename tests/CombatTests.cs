@@ -8,7 +8,7 @@ public class CombatTests
     /// Starts Level2 from its beginning with the default weapons, these medkits and grenades and the
     /// fire button, past its first dialogue: its script then spawns Doctor1 to Police4.
     /// </summary>
-    internal static Agent_Human Play(int medkits = 0, int grenades = 0)
+    internal static Agent_Human Play(int medkits = 0, int grenades = 0, IAPid heavy = IAPid.defaultHeavyWeapon)
     {
         Game.Menu();
         PlayerBinaryDataManager.WeaponsData.Medkits = medkits;
@@ -18,7 +18,7 @@ public class CombatTests
         start.Checkpoints.Add(new LevelData.Checkpoint());
         PlayerBinaryDataManager.SetLevelData("Level2", start);
         PlayerBinaryDataManager.WeaponsData.LightWeapon = IAPid.defaultLightWeapon.ToString();
-        PlayerBinaryDataManager.WeaponsData.HeavyWeapon = IAPid.defaultHeavyWeapon.ToString();
+        PlayerBinaryDataManager.WeaponsData.HeavyWeapon = heavy.ToString();
         Levels_Manager.GetInstance().LoadLevel("Level2");
         for (int i = 0; i < 6 && Game.Find("Police4") == null; i++)
         {
@@ -113,6 +113,7 @@ public class CombatTests
         Game.Do("look Office3/Hips/Spine");
         Game.Do("click Fire");
         Assert.Equal((int)gun.ClipSize - 1, gun.Clip);
+        Assert.Equal(gun.Clip.ToString(), UITests.Text("ClipSize"));
         Assert.Equal(1, stats.Shots);
         Assert.Equal(1, stats.Hits);
         Assert.Equal(27 - gun.BaseDamage, Zombie("Office3").Health);
@@ -135,6 +136,21 @@ public class CombatTests
         Game.Do("wait 1.5");
         Assert.Equal(0, Zombie("Worker2").Health);
         Assert.True(Hidden("Worker2/Hips/LeftArm"));
+    }
+
+    [Fact]
+    public void C5_TheSwitchButtonMakesTheNextSlotCurrent()
+    {
+        var player = Play(heavy: IAPid.weapon_ar_ak47);
+        var heavy = player.WeaponSlots[1].SlotWeapon;
+        Game.Do("click SwitchWeapon");
+        Assert.Equal(heavy.Ammo.ToString(), UITests.Text("Ammo"));
+        Game.Do("look Office3/Hips/Spine");
+        Game.Do("click Fire");
+        Assert.Equal((int)heavy.ClipSize - 1, heavy.Clip);
+        Assert.Equal(27 - heavy.BaseDamage, Zombie("Office3").Health);
+        Game.Do("click SwitchWeapon");
+        Assert.Same(player.WeaponSlots[0].SlotWeapon, player.CurrentWeapon);
     }
 
     [Fact]
