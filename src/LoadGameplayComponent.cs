@@ -73,8 +73,12 @@ public class LoadGameplayComponent : Singleton<LoadGameplayComponent>, IDestroya
         isLoaded = true;
     }
 
+    /// <summary>
+    /// A weapon's try lasts one level: it ends as the weapon is equipped.
+    /// </summary>
     Weapon AddWeapon(Agent_Human player, string SKU)
     {
+        SingletonShop<OfflineShop>.GetInstance().CleanupTrial(SKU);
         GameObject go = Instantiate(Resources.Load<GameObject>("Weapons/" + SKU));
         go.transform.SetParent(player.transform, false);
         return go.GetComponent<Weapon>();

@@ -89,19 +89,22 @@ public class EconomyTests
     }
 
     [Fact]
-    public void TryIsCleanedUpOnlyOutsideTheMenu()
+    public void ATriedWeaponLastsOneLevel()
     {
         Fresh();
-        Own(IAPid.weapon_ar_m4a1);
+        Own(IAPid.weapon_p_cz75);
         Shop.Try("weapon_ar_ak47");
         Shop.CleanupTrial("weapon_ar_ak47");
         Assert.True(Shop.CheckIAP("weapon_ar_ak47"));
-        Game.Load("Level1");
-        Shop.CleanupTrial("weapon_ar_ak47");
-        Shop.CleanupTrial("weapon_ar_m4a1");
-        Assert.False(Shop.CheckIAP("weapon_ar_ak47"));
-        Assert.True(Shop.CheckIAP("weapon_ar_m4a1"));
+        Weapons.LightWeapon = "weapon_p_cz75";
+        Weapons.HeavyWeapon = "weapon_ar_ak47";
+        Game.Do("click NewGameButton");
+        Game.Do("click StartButton");
+        Assert.Equal(IAPid.weapon_ar_ak47, Camera.main.GetComponent<Agent_Human>().WeaponSlots[1].SlotWeapon.GoogleIAPKey);
         Game.Menu();
+        Assert.False(Shop.CheckIAP("weapon_ar_ak47"));
+        Assert.Equal("defaultHeavyWeapon", Weapons.HeavyWeapon);
+        Assert.Equal("weapon_p_cz75", Weapons.LightWeapon);
     }
 
     [Fact]
