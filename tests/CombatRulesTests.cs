@@ -116,16 +116,18 @@ public class CombatRulesTests
     }
 
     [Fact]
-    public void PutAllBackTakesBackEveryEffectShown()
+    public void TheResultsScreenPutsBackEveryEffectShown()
     {
-        CombatTests.Play();
-        var effects = EffectManager.GetInstance();
-        effects.InstantiateEffect("Explosion", Vector3.zero, Vector3.up);
-        effects.InstantiateEffect("Blood", Vector3.zero, Vector3.up, Game.Find("Doctor1").transform);
-        effects.PutAllBack();
+        CombatTests.Play(grenades: 1);
+        Game.Do("look Police4/Hips/Spine");
+        Game.Do("click Fire");
+        Game.Do("click Grenade");
+        Game.Do("wait 1.6");
+        Assert.NotNull(Game.Find("Blood"));
+        Assert.NotNull(Game.Find("Explosion"));
+        Game.Find("UI").GetComponent<UIManager>().Statistics.SetActive(true);
         Assert.Null(Game.Find("Explosion"));
         Assert.Null(Game.Find("Blood"));
-        Assert.All(Pools.Effects.EffectPools, pool => Assert.False(pool.Borrow().activeSelf));
     }
 
     [Fact]

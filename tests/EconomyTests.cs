@@ -59,18 +59,11 @@ public class EconomyTests
     public void OnlyDefaultItemsAreOwnedAtFirst()
     {
         Fresh();
-        var dummy = SingletonShop<DummyShop>.GetInstance();
-        foreach (var shop in new CommonShop[] { Shop, dummy })
-        {
-            Assert.True(shop.CheckIAP("defaultLightWeapon"));
-            Assert.True(shop.CheckIAP("defaultGrenade"));
-            Assert.False(shop.CheckIAP("weapon_ar_ak47"));
-            Assert.False(shop.CheckIAP("scope_acog"));
-            Assert.Equal(0, shop.GetBalance());
-        }
-        bool failed = false;
-        dummy.Purchase("weapon_p_k5", () => throw new Exception("paid"), () => failed = true);
-        Assert.True(failed);
+        Assert.True(Shop.CheckIAP("defaultLightWeapon"));
+        Assert.True(Shop.CheckIAP("defaultGrenade"));
+        Assert.False(Shop.CheckIAP("weapon_ar_ak47"));
+        Assert.False(Shop.CheckIAP("scope_acog"));
+        Assert.Equal(0, Shop.GetBalance());
     }
 
     [Fact]

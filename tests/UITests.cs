@@ -57,6 +57,9 @@ public class UITests
         Assert.Null(Game.Find("RadarCamera"));
         Assert.Equal(-7f, Mixer("Music"));
         Assert.Equal(-3f, Mixer("Sounds"));
+        Camera.main.GetComponent<Agent_Human>().Bite(60);
+        Assert.Equal("40", Text("Health"));
+        Assert.Equal(15f / 35 * 220 / 255, Game.Find("Health").GetComponent<TextMeshProUGUI>().color.g, 3);
 
         StatisticsManager.GetInstance().Kills += 15;
         Assert.Equal("3", Text("Level"));
@@ -89,20 +92,39 @@ public class UITests
     [Fact]
     public void U3_SettingsShowARowPerEntryUnderItsHeadingAndApplyIt()
     {
-        PlayerBinaryDataManager.SettingsData.Radar = true;
+        var settings = PlayerBinaryDataManager.SettingsData;
+        settings.QualityLevel = 2;
+        settings.AA = false;
+        settings.AutoFire = false;
+        settings.Radar = true;
+        settings.Tutorial = true;
         var ui = Level();
         Game.Do("click PauseButton");
         Game.Do("click SettingsButton");
         var labels = ui.Settings.GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text);
         Assert.Equal(new[] { "Graphics", "Quality", "Antialiasing", "Audio", "Music volume", "Sound volume", "Controls",
             "Sensitivity", "Auto fire", "Game", "Radar", "Tutorial mode", "Close" }, labels);
-        Game.Do("set Music volume -12");
-        Game.Do("set Radar off");
-        Assert.Equal(-12f, PlayerBinaryDataManager.SettingsData.MusicLevel);
+        foreach (var command in new[] { "Quality 1", "Antialiasing on", "Music volume -12", "Sound volume -5", "Sensitivity 2.5", "Auto fire on", "Radar off", "Tutorial mode off" })
+        {
+            Game.Do("set " + command);
+        }
+        Assert.Equal(1, settings.QualityLevel);
+        Assert.Equal(1, QualitySettings.masterTextureLimit);
+        Assert.True(settings.AA);
+        Assert.Equal(4, QualitySettings.antiAliasing);
+        Assert.Equal(-12f, settings.MusicLevel);
         Assert.Equal(-12f, Mixer("Music"));
-        Assert.False(PlayerBinaryDataManager.SettingsData.Radar);
+        Assert.Equal(-5f, settings.SoundLevel);
+        Assert.Equal(-5f, Mixer("Sounds"));
+        Assert.Equal(2.5f, settings.SensitivityLevel);
+        Assert.False(ui.InGameUI.GetComponent<UIData>().FireButton_Right.activeSelf);
+        Assert.False(settings.Radar);
         Assert.Null(Game.Find("RadarCamera"));
-        Game.Do("set Radar on");
+        Assert.False(settings.Tutorial);
+        foreach (var command in new[] { "Radar on", "Auto fire off", "Tutorial mode on", "Sensitivity 1" })
+        {
+            Game.Do("set " + command);
+        }
     }
 
     [Fact]

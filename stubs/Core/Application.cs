@@ -7,30 +7,12 @@ namespace UnityEngine
 {
     public static class Application
     {
-        static readonly Dictionary<string, SystemLanguage> languages = new Dictionary<string, SystemLanguage>
-        {
-            { "af", SystemLanguage.Afrikaans }, { "ar", SystemLanguage.Arabic }, { "eu", SystemLanguage.Basque },
-            { "be", SystemLanguage.Belarusian }, { "bg", SystemLanguage.Bulgarian }, { "ca", SystemLanguage.Catalan },
-            { "zh", SystemLanguage.ChineseSimplified }, { "cs", SystemLanguage.Czech }, { "da", SystemLanguage.Danish },
-            { "nl", SystemLanguage.Dutch }, { "en", SystemLanguage.English }, { "et", SystemLanguage.Estonian },
-            { "fo", SystemLanguage.Faroese }, { "fi", SystemLanguage.Finnish }, { "fr", SystemLanguage.French },
-            { "de", SystemLanguage.German }, { "el", SystemLanguage.Greek }, { "he", SystemLanguage.Hebrew },
-            { "hu", SystemLanguage.Hungarian }, { "is", SystemLanguage.Icelandic }, { "id", SystemLanguage.Indonesian },
-            { "it", SystemLanguage.Italian }, { "ja", SystemLanguage.Japanese }, { "ko", SystemLanguage.Korean },
-            { "lv", SystemLanguage.Latvian }, { "lt", SystemLanguage.Lithuanian }, { "nb", SystemLanguage.Norwegian },
-            { "no", SystemLanguage.Norwegian }, { "pl", SystemLanguage.Polish }, { "pt", SystemLanguage.Portuguese },
-            { "ro", SystemLanguage.Romanian }, { "ru", SystemLanguage.Russian }, { "sh", SystemLanguage.SerboCroatian },
-            { "sk", SystemLanguage.Slovak }, { "sl", SystemLanguage.Slovenian }, { "es", SystemLanguage.Spanish },
-            { "sv", SystemLanguage.Swedish }, { "th", SystemLanguage.Thai }, { "tr", SystemLanguage.Turkish },
-            { "uk", SystemLanguage.Ukrainian }, { "vi", SystemLanguage.Vietnamese }
-        };
-
         /// <summary>Every address OpenURL was asked to open, in order.</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
 
         public static event Action quitting;
 
-        /// <summary>From LC_ALL, else LANG ("ru_RU.UTF-8" is Russian); unset, "C" or "POSIX" is English.</summary>
+        /// <summary>From LC_ALL, else LANG ("ru_RU.UTF-8" is Russian); unset, "C" or "POSIX" is English; any other language is Unknown.</summary>
         public static SystemLanguage systemLanguage
         {
             get
@@ -39,8 +21,7 @@ namespace UnityEngine
                 if (string.IsNullOrEmpty(v)) v = Environment.GetEnvironmentVariable("LANG");
                 if (string.IsNullOrEmpty(v) || v == "C" || v.StartsWith("C.") || v == "POSIX") return SystemLanguage.English;
                 string code = v.Split('_', '.', '@', '-')[0].ToLowerInvariant();
-                if (code == "zh" && (v.Contains("TW") || v.Contains("HK"))) return SystemLanguage.ChineseTraditional;
-                return languages.TryGetValue(code, out SystemLanguage l) ? l : SystemLanguage.Unknown;
+                return code == "en" ? SystemLanguage.English : code == "ru" ? SystemLanguage.Russian : SystemLanguage.Unknown;
             }
         }
 
