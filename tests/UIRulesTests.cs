@@ -64,7 +64,7 @@ public class UIRulesTests
     }
 
     [Fact]
-    public void QualityDetectionReadsTheMachineAndFallsToLowThenTheFiveLevels()
+    public void QualityDetectionFallsToLowOrMarksLowMemoryThenTheFiveLevels()
     {
         UITests.Level();
         var optimizer = GraphicsOptimizer.GetInstance();
