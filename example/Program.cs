@@ -118,12 +118,15 @@ public static class Program
     }
 
     /// <summary>
-    /// The last active button (the newest window on top) on an object of that name, or labelled so.
+    /// The last active button (the newest window on top) on an object of that name or Parent/Child path,
+    /// else labelled so, else an unlabelled one whose row (its nearest parent that holds texts) has a text of that name.
     /// </summary>
     static void Click(string name)
     {
-        var button = UnityEngine.Object.FindObjectsOfType<Button>().LastOrDefault(b => b.gameObject.name == name)
-            ?? UnityEngine.Object.FindObjectsOfType<Button>().LastOrDefault(b => b.GetComponentsInChildren<TextMeshProUGUI>().Any(t => t.text == name));
+        var buttons = UnityEngine.Object.FindObjectsOfType<Button>();
+        var button = buttons.LastOrDefault(b => At(b.transform, name))
+            ?? buttons.LastOrDefault(b => Texts(b.transform).Contains(name))
+            ?? buttons.LastOrDefault(b => Texts(b.transform).Length == 0 && InRow(b.transform, name));
         if (button == null) throw new ArgumentException("no active button named " + name);
         if (!button.interactable)
         {
@@ -131,6 +134,32 @@ public static class Program
             return;
         }
         button.onClick.Invoke();
+    }
+
+    static bool At(Transform t, string path)
+    {
+        var parts = path.Split('/');
+        for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
+        {
+            if (t == null || t.name != parts[i]) return false;
+        }
+        return true;
+    }
+
+    static bool InRow(Transform t, string name)
+    {
+        for (var row = t.parent; row != null; row = row.parent)
+        {
+            var texts = Texts(row);
+            if (texts.Length > 0) return texts.Contains(name);
+        }
+        return false;
+    }
+
+    static string[] Texts(Transform t)
+    {
+        return t.GetComponentsInChildren<TextMeshProUGUI>().Select(text => text.text)
+            .Concat(t.GetComponentsInChildren<Text>().Select(text => text.text)).ToArray();
     }
 
     static void Set(string arg)

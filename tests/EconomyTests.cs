@@ -83,7 +83,7 @@ public class EconomyTests
         Assert.False(Shop.CheckIAP("weapon_p_cz75"));
         Assert.Equal(709, Shop.GetBalance());
         Game.Do("click ShopButton");
-        Tab("Secondary");
+        Game.Do("click Secondary");
         Game.Do("click CZ 75");
         Assert.Contains("BuyButton [button, not interactable]", Game.Do("show"));
     }
@@ -167,8 +167,8 @@ public class EconomyTests
         Own(IAPid.weapon_ar_hk417, IAPid.weapon_ar_ak47, IAPid.weapon_ar_m4a1);
         Weapons.HeavyWeapon = "weapon_ar_m4a1";
         Game.Do("click ShopButton");
-        Tab("Support");
-        Tab("Assault rifle");
+        Game.Do("click Support");
+        Game.Do("click Assault rifle");
         var names = Game.Find("AllItems").transform.Find("ScrollView/Viewport/Content").Cast<Transform>()
             .Select(t => t.Find("ItemName").GetComponent<TextMeshProUGUI>().text).ToList();
         Assert.Equal(new[] { "M4A1", "AK-47", "HK417", "FAMAS G2" }, names.Take(4));
@@ -181,18 +181,18 @@ public class EconomyTests
         Fresh();
         Own(IAPid.weapon_p_cz75, IAPid.weapon_ar_ak47, IAPid.attachment_silencer);
         Game.Do("click ShopButton");
-        Tab("Secondary");
+        Game.Do("click Secondary");
         Game.Do("click CZ 75");
         Game.Do("click BuyButton");
         Assert.Equal("weapon_p_cz75", Weapons.LightWeapon);
         Assert.Equal("defaultHeavyWeapon", Weapons.HeavyWeapon);
-        Tab("Primary");
-        Tab("Assault rifle");
+        Game.Do("click Primary");
+        Game.Do("click Assault rifle");
         Game.Do("click AK-47");
         Game.Do("click BuyButton");
         Assert.Equal("weapon_ar_ak47", Weapons.HeavyWeapon);
         Assert.Equal("weapon_p_cz75", Weapons.LightWeapon);
-        Tab("Attachment");
+        Game.Do("click Attachment");
         Game.Do("click Silencer");
         Assert.Null(Game.Find("BuyButton"));
         Game.Do("click ExitButton");
@@ -207,7 +207,7 @@ public class EconomyTests
         Fresh();
         Own(IAPid.attachment_silencer);
         Game.Do("click ShopButton");
-        Tab("Assault rifle");
+        Game.Do("click Assault rifle");
         Game.Do("click AK-47");
         Game.Do("set Dropdown dot");
         UnityEngine.Object.FindObjectsOfType<TextMeshProUGUI>().Single(t => t.name == "ToggleLabel" && t.text == "Silencer")

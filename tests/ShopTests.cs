@@ -3,7 +3,6 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Advertisements;
-using UnityEngine.UI;
 using Xunit;
 using Events = UnityEngine.Analytics.Analytics;
 
@@ -33,22 +32,6 @@ public class ShopTests
             Shop.CreditPlayer((int)Shop.GetItemPrice(sku.ToString()));
             Shop.Purchase(sku.ToString(), null, () => throw new Exception("not bought"));
         }
-    }
-
-    /// <summary>
-    /// A tab's button sits beside its title.
-    /// </summary>
-    public static void Tab(string title)
-    {
-        UnityEngine.Object.FindObjectsOfType<TextMeshProUGUI>().Last(t => t.name == "Title" && t.text == title)
-            .transform.parent.GetComponentInChildren<Button>().onClick.Invoke();
-        EngineLoop.Run(5);
-    }
-
-    public static void Press(string root, string path)
-    {
-        Game.Find(root).transform.Find(path).GetComponent<Button>().onClick.Invoke();
-        EngineLoop.Run(5);
     }
 
     public static string Text(string name)
@@ -101,11 +84,11 @@ public class ShopTests
     {
         Fresh();
         Game.Do("click ShopButton");
-        Press("GrenadesButton", "PlusButton/Button");
+        Game.Do("click GrenadesButton/PlusButton/Button");
         Game.Do("click Button");
-        Press("MedkitButton", "PlusButton/Button");
+        Game.Do("click MedkitButton/PlusButton/Button");
         Game.Do("click Button");
-        Press("Balance", "PlusButton/Button");
+        Game.Do("click Balance/PlusButton/Button");
         Game.Do("click Button");
         Assert.Equal(3, Weapons.Grenades);
         Assert.Equal(1, Weapons.Medkits);
@@ -147,7 +130,7 @@ public class ShopTests
         try
         {
             Advertisement.TestResult = ShowResult.Skipped;
-            Press("MedkitButton", "PlusButton/Button");
+            Game.Do("click MedkitButton/PlusButton/Button");
             Game.Do("click Button");
             Assert.Equal(0, Weapons.Medkits);
             Assert.Null(Game.Find("<RewardMedkit>"));
@@ -156,7 +139,7 @@ public class ShopTests
         {
             Advertisement.TestResult = ShowResult.Finished;
         }
-        Press("MedkitButton", "PlusButton/Button");
+        Game.Do("click MedkitButton/PlusButton/Button");
         Game.Do("click Button");
         Assert.Equal(1, Weapons.Medkits);
         bool granted = false;
@@ -170,7 +153,7 @@ public class ShopTests
         Fresh(1000);
         int before = Events.Events.Count;
         Game.Do("click ShopButton");
-        Tab("Secondary");
+        Game.Do("click Secondary");
         Game.Do("click Makarov PM");
         Game.Do("click BuyButton");
         Game.Do("click OK");
