@@ -199,9 +199,13 @@ public static class LevelScene
         }
     }
 
+    /// <summary>
+    /// On the way from SpawnPoint1 to the player's start, farther from it than NewAI's NoticeDistance,
+    /// so that a zombie from there reaches the bystander before it goes for the player.
+    /// </summary>
     static void BuildBystander()
     {
-        var go = Object3D("Bystander", null, new Vector3(15, 0, 5));
+        var go = Object3D("Bystander", null, new Vector3(8, 0, 10));
         Trigger(go, new Vector3(3, 2, 3));
         go.AddComponent<NavMeshAgent>();
         var agent = go.AddComponent<AI_Agent_Neutral>();

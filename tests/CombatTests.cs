@@ -77,8 +77,8 @@ public class CombatTests
         Play();
         var bystander = Game.Find("Bystander").GetComponent<AI_Agent_Neutral>();
         var doctor = Zombie("Doctor1");
-        doctor.transform.position = bystander.transform.position + new Vector3(0, 0, 0.5f);
-        Game.Do("wait 0.5");
+        Game.Do("wait 4.5");
+        Assert.Null(doctor.CurrentTarget);
         Assert.Equal(bystander.root_bone, doctor.EatTarget);
         Assert.Equal(NewAI.AIUnitState.Eat, doctor.GetUnit().State);
         Game.Do("wait 1");
