@@ -1,3 +1,4 @@
+using System;
 using System.Reflection;
 using RalvoVel;
 using SVGImporter;
@@ -36,6 +37,22 @@ public static class MenuScene
 
         BuildLoader();
         BuildMenu();
+        // Only a setting names the bundles' server, so the address written in the code is never called.
+        string bundlesUrl = Environment.GetEnvironmentVariable("GAME_BUNDLES_URL");
+        if (!string.IsNullOrEmpty(bundlesUrl)) BuildAssetBundles(bundlesUrl);
+    }
+
+    /// <summary>
+    /// The bundle downloader, with its text and progress bar on a canvas of the menu's.
+    /// </summary>
+    static void BuildAssetBundles(string url)
+    {
+        var manager = new GameObject("AssetBundlesManager").AddComponent<AssetBundlesManager>();
+        manager.adress = url;
+        manager.bundles = (Environment.GetEnvironmentVariable("GAME_BUNDLES") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries);
+        var panel = UIExtensions.BuildCanvas("AssetBundles");
+        manager.text = Rect(panel, "Text").AddText("").GetComponent<TextMeshProUGUI>();
+        manager.progressbar = Rect(panel, "Progress").AddSlider(0, 1, 0, false).GetComponent<Slider>();
     }
 
     static Levels_Manager.Level NewLevel(string id, bool isArena, string unlockID, string nextLevelID)

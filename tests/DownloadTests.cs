@@ -1,9 +1,7 @@
 using System;
 using System.Net;
 using System.Threading;
-using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class DownloadTests
@@ -45,15 +43,23 @@ public class DownloadTests
         }
     }
 
-    static AssetBundlesManager StartManager(string address)
+    /// <summary>
+    /// The menu as it loads with the settings naming the server and two bundles.
+    /// </summary>
+    static AssetBundlesManager MenuWithBundles(string address)
     {
-        var go = new GameObject("AssetBundles");
-        var manager = go.AddComponent<AssetBundlesManager>();
-        manager.text = new GameObject("Text").AddComponent<TextMeshProUGUI>();
-        manager.progressbar = new GameObject("Progress").AddComponent<Slider>();
-        manager.adress = address;
-        manager.bundles = new[] { "weapons.bundle", "levels.bundle" };
-        return manager;
+        Environment.SetEnvironmentVariable("GAME_BUNDLES_URL", address);
+        Environment.SetEnvironmentVariable("GAME_BUNDLES", "weapons.bundle,levels.bundle");
+        try
+        {
+            Game.Menu();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_BUNDLES_URL", null);
+            Environment.SetEnvironmentVariable("GAME_BUNDLES", null);
+        }
+        return UnityEngine.Object.FindObjectOfType<AssetBundlesManager>();
     }
 
     static void RunUntil(Func<bool> done)
@@ -68,25 +74,24 @@ public class DownloadTests
     [Fact]
     public void D1_BundlesDownloadWithProgress()
     {
-        Game.Menu();
         using (var server = new BundleServer(name => new byte[name == "weapons.bundle" ? 300 * 1024 : 224 * 1024]))
         {
-            var manager = StartManager(server.Address);
+            var manager = MenuWithBundles(server.Address);
             RunUntil(() => manager.progressbar.value >= 1f);
+            Assert.Contains("Text \"Downloaded 0.5/0.5 Mb\"", Game.Do("show"));
             Assert.Equal(1f, manager.progressbar.value);
-            Assert.Equal("Downloaded 0.5/0.5 Mb", manager.text.text);
             UnityEngine.Object.Destroy(manager.gameObject);
-            EngineLoop.Frame();
+            Game.Menu();
+            Assert.Null(UnityEngine.Object.FindObjectOfType<AssetBundlesManager>());
         }
     }
 
     [Fact]
     public void MissingBundleStopsTheDownloadWithNoProgress()
     {
-        Game.Menu();
         using (var server = new BundleServer(name => null))
         {
-            var manager = StartManager(server.Address);
+            var manager = MenuWithBundles(server.Address);
             EngineLoop.RunSeconds(2f);
             Assert.Equal(0f, manager.progressbar.value);
             Assert.Equal("", manager.text.text ?? "");
