@@ -436,8 +436,6 @@ public class Weapon : MonoBehaviour
         if (animator != null)
             animator.SetTrigger("Fire");
 
-        if (onAmmoChanged != null)
-            onAmmoChanged();
         PlayerBinaryDataManager.UpdateUI.Invoke();
     }
 
