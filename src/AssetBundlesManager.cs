@@ -1,4 +1,5 @@
 using UnityEngine;
+using System;
 using System.Collections;
 using System.Net;
 using System.IO;
@@ -12,11 +13,12 @@ public class AssetBundlesManager : Singleton<AssetBundlesManager>
     public TextMeshProUGUI text;
     public Slider progressbar;
 
-    public string adress = "http://203.0.113.50/Android/";
+    public string adress = "https://203.0.113.50/Android/";
     public string[] bundles;
 
     private long[] size;
     private long[] loaded;
+    private int[] version;
 
     private string[] url;
 
@@ -24,6 +26,7 @@ public class AssetBundlesManager : Singleton<AssetBundlesManager>
     {
         size = new long[bundles.Length];
         loaded = new long[bundles.Length];
+        version = new int[bundles.Length];
         url = new string[bundles.Length];
         StartCoroutine(LoadBundles());
     }
@@ -51,8 +54,21 @@ public class AssetBundlesManager : Singleton<AssetBundlesManager>
 
         request.Method = "HEAD";
 
-        HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+        HttpWebResponse response;
+        try
+        {
+            response = (HttpWebResponse)request.GetResponse();
+        }
+        catch (WebException)
+        {
+            // A server that cannot be reached or answers with an error leaves this bundle without
+            // a URL, and the others still load.
+            return;
+        }
         size[i] = response.ContentLength;
+        // A bundle changed on the server gets a new version, so the cached copy is replaced.
+        version[i] = (int)new DateTimeOffset(response.LastModified).ToUnixTimeSeconds();
+        response.Close();
 
         url[i] = adress + bundles[i];
     }
@@ -60,7 +76,9 @@ public class AssetBundlesManager : Singleton<AssetBundlesManager>
 
     IEnumerator LoadBundle(int i)
     {
-        WWW bundle = WWW.LoadFromCacheOrDownload(url[i], 0);
+        if (url[i] == null)
+            yield break;
+        WWW bundle = WWW.LoadFromCacheOrDownload(url[i], version[i]);
 
         while (!bundle.isDone)
         {
@@ -69,6 +87,7 @@ public class AssetBundlesManager : Singleton<AssetBundlesManager>
             yield return null;
         }
         loaded[i] = size[i];
+        bundle.Dispose();
         DrawProgress();
     }
 

@@ -12,6 +12,7 @@ using System.Reflection;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 using UnityEngine;
 using System.Text.RegularExpressions;
 using UnityEngine.Advertisements;
@@ -257,7 +258,7 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
     {
         // Only the first 20 characters are searched for the marker; text of 20 characters or fewer
         // also takes the legacy path.
-        if (BinaryGameDatAsset.text.Length > 20 && BinaryGameDatAsset.text.Substring(0, 20).Contains("Script"))
+        if (BinaryGameDatAsset != null && BinaryGameDatAsset.text.Length > 20 && BinaryGameDatAsset.text.Substring(0, 20).Contains("Script"))
         {
             binaryScript = JsonUtility.FromJson<GameScript>(BinaryGameDatAsset.text);
         }
@@ -550,17 +551,17 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
                     LevelScript.Add(new ScriptEditor.ReflectedScriptEntry(MethodName, temp, isSkippable));
                     break;
                 }
-                LevelScript.Add(new ReflectedScriptEntry(MethodName, Convert.ToSingle(input), isSkippable));
+                LevelScript.Add(new ReflectedScriptEntry(MethodName, Convert.ToSingle(input, CultureInfo.InvariantCulture), isSkippable));
 
                 break;
             case 2:
                 // "3,4" becomes Vector2(3,4). Each part goes through Convert.ToSingle, which
                 // throws on a non-numeric part.
-                convertedInput = new Vector2(Convert.ToSingle(input.Split(new char[] { ',' })[0]), Convert.ToSingle(input.Split(new char[] { ',' })[1]));
+                convertedInput = new Vector2(Convert.ToSingle(input.Split(new char[] { ',' })[0], CultureInfo.InvariantCulture), Convert.ToSingle(input.Split(new char[] { ',' })[1], CultureInfo.InvariantCulture));
                 LevelScript.Add(new ScriptEditor.ReflectedScriptEntry(MethodName, convertedInput, isSkippable));
                 break;
             case 3:
-                convertedInput = new Vector3(Convert.ToSingle(input.Split(new char[] { ',' })[0]), Convert.ToSingle(input.Split(new char[] { ',' })[1]), Convert.ToSingle(input.Split(new char[] { ',' })[2]));
+                convertedInput = new Vector3(Convert.ToSingle(input.Split(new char[] { ',' })[0], CultureInfo.InvariantCulture), Convert.ToSingle(input.Split(new char[] { ',' })[1], CultureInfo.InvariantCulture), Convert.ToSingle(input.Split(new char[] { ',' })[2], CultureInfo.InvariantCulture));
                 LevelScript.Add(new ScriptEditor.ReflectedScriptEntry(MethodName, convertedInput, isSkippable));
                 break;
         }
@@ -773,12 +774,12 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
     }
 
     /// <summary>
-    /// No LookAt step advances the script. LookAtSlow and LookAt both pass false twice. The AndBack
-    /// forms set the last flag, and LookAtSlowAndBack also sets the middle one.
+    /// No LookAt step advances the script. The slow forms set the middle flag and the AndBack forms
+    /// the last one; LookAt passes false twice.
     /// </summary>
     void LookAtSlow(string ObjectName)
     {
-        Singleton<CharacterMoveAndLook>.GetInstance().LookAt(GameObject.Find(ObjectName).transform.position, false, false);
+        Singleton<CharacterMoveAndLook>.GetInstance().LookAt(GameObject.Find(ObjectName).transform.position, true, false);
     }
 
     void LookAt(string ObjectName)
@@ -867,7 +868,7 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
 
     /// <summary>
     /// Loads a lightmap picked by Utils.RandomRange; a night lightmap also grants batteries through
-    /// TakeBatteries(1).
+    /// TakeBatteries(1), which steps the script itself.
     /// </summary>
     void SwitchToRandomLM()
     {
@@ -877,7 +878,10 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
         {
             TakeBatteries(1);
         }
-        NextStep();
+        else
+        {
+            NextStep();
+        }
     }
 
     /// <summary>

@@ -45,10 +45,13 @@ public class Signals : Singleton<Signals>, IDestroyable, ISignals
 
         isDirty = false;
         if (!_signalsDictionary.ContainsKey(signal)) return;
-        for (int i = 0; i < _signalsDictionary[signal].Count; i++)
+        // A copy is walked, so a listener that removes itself does not make the next one miss the
+        // signal.
+        Action[] listeners = _signalsDictionary[signal].ToArray();
+        for (int i = 0; i < listeners.Length; i++)
         {
-            if (_signalsDictionary[signal][i] != null)
-                _signalsDictionary[signal][i]();
+            if (listeners[i] != null)
+                listeners[i]();
             else
                 isDirty = true;
 

@@ -67,8 +67,8 @@ public class UnityAdProvider : Singleton<UnityAdProvider>, IAdProvider
         if (Advertisement.IsReady("video"))
         {
             Singleton<Dispather>.GetInstance().Analytics.Send(AnalyticsEvents.ShowAd);
-            Advertisement.Show("video");
-            // The loader is hidden right after Show; onclose is never called for this ad.
+            Advertisement.Show("video", new ShowOptions { resultCallback = result => { if (onclose != null) onclose(); } });
+            // The loader is hidden right after Show; onclose runs when the ad reports its result.
             Singleton<PlayServices>.GetInstance().HideLoader();
         }
     }

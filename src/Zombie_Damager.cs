@@ -150,6 +150,8 @@ public abstract class Zombie_Damager : MonoBehaviour
 
         // Class multiplier on the base chance. Pistol scales by caliber again, so caliber 20 on an
         // arm goes 40 to 160, which always succeeds. SMG uses integer division, so 5 / 4 = 1.
+        // Without a player only the damage rule below decides.
+        if (Player != null)
         switch (Player.CurrentWeapon.WeaponClass)
         {
             case Weapon.WeaponClassType.AssaultRifle:

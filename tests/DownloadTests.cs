@@ -87,14 +87,14 @@ public class DownloadTests
     }
 
     [Fact]
-    public void MissingBundleStopsTheDownloadWithNoProgress()
+    public void AMissingBundleIsSkippedAndTheOthersDownload()
     {
-        using (var server = new BundleServer(name => null))
+        using (var server = new BundleServer(name => name == "weapons.bundle" ? new byte[300 * 1024] : null))
         {
             var manager = MenuWithBundles(server.Address);
-            EngineLoop.RunSeconds(2f);
-            Assert.Equal(0f, manager.progressbar.value);
-            Assert.Equal("", manager.text.text ?? "");
+            RunUntil(() => manager.progressbar.value >= 1f);
+            Assert.Equal(1f, manager.progressbar.value);
+            Assert.Equal("Downloaded 0.3/0.3 Mb", manager.text.text);
             UnityEngine.Object.Destroy(manager.gameObject);
             EngineLoop.Frame();
         }

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -25,6 +26,17 @@ public class ScriptRulesTests
         Assert.Null(Parse(ScriptEditor.Methods.GoTo, "1,2,3,4"));
         Assert.Equal(true, Parse(ScriptEditor.Methods.Interact, "TRUE").Data);
         Assert.Equal(2.5f, Parse(ScriptEditor.Methods.SetTimerGoal, "2.5").Data);
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(2.5f, Parse(ScriptEditor.Methods.SetTimerGoal, "2.5").Data);
+            Assert.Equal(new Vector2(3.5f, 4), Parse(ScriptEditor.Methods.GoTo, "3.5,4").Data);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         Assert.Equal("Door_A", Parse(ScriptEditor.Methods.GoTo, "Door_A").Data);
         Assert.Equal("-1", Parse(ScriptEditor.Methods.GoTo, "-1").Data);
         Assert.Equal(new Vector2(3, 4), Parse(ScriptEditor.Methods.GoTo, "3,4").Data);

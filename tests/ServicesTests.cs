@@ -40,5 +40,12 @@ public class ServicesTests
         signals.RemoveAllListeners(Signal.GPG_ShowInfo);
         signals.Dispatch(Signal.GPG_ShowInfo);
         Assert.Equal(1, calls);
+
+        Action once = null;
+        once = () => signals.RemoveListener(Signal.GPG_ShowInfo, once);
+        signals.AddListener(Signal.GPG_ShowInfo, once);
+        signals.AddListener(Signal.GPG_ShowInfo, listener);
+        signals.Dispatch(Signal.GPG_ShowInfo);
+        Assert.Equal(2, calls);
     }
 }

@@ -145,6 +145,9 @@ public class ShopTests
         bool granted = false;
         Singleton<DummyAdProvider>.GetInstance().ShowRewardedAD(null, () => granted = true);
         Assert.True(granted);
+        bool closed = false;
+        Singleton<UnityAdProvider>.GetInstance().ShowAD(() => closed = true);
+        Assert.True(closed);
     }
 
     [Fact]

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         private static readonly HttpClient Client = new HttpClient();
 
@@ -38,6 +38,13 @@ namespace UnityEngine
                 long total = Interlocked.Read(ref length);
                 return total > 0 ? (float)Interlocked.Read(ref received) / total : 0f;
             }
+        }
+
+        /// <summary>
+        /// The download keeps no bytes, so nothing is left to free.
+        /// </summary>
+        public void Dispose()
+        {
         }
 
         public override bool keepWaiting
