@@ -37,6 +37,8 @@ public class LoginManager : MonoBehaviour
 
 	private void OnDisable()
 	{
+		// The services outlive this panel, so their event must not keep calling it.
+		Singleton<Dispather>.GetInstance().PlayerServices.Disconnected -= Disconnected;
 	}
 
 	private void OnEnable()

@@ -1,10 +1,10 @@
 /*
  * Keeps a FIFO list of timed messages and shows each one in the normal box or the big banner, with
  * spoken countdown cues for the texts "1" to "10". ShowMessage appends a message and schedules
- * Show after the total show-plus-delay time of every message already queued. Show reads the head
- * of the list and schedules Hide, and Hide removes that head, so the next Show finds its own
- * message at index 0. The tip methods put each localized tutorial hint into the same queue at most
- * once, unless forced.
+ * Show after the total show-plus-delay time of every message already queued, less the time since
+ * the first of them was shown. Show reads the head of the list and schedules Hide, and Hide
+ * removes that head, so the next Show finds its own message at index 0. The tip methods put each
+ * localized tutorial hint into the same queue at most once, unless forced.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -74,6 +74,11 @@ public class MessageBox : Singleton<MessageBox>, IDestroyable
 	/// Index 0 is the message on screen or due next; Hide removes it once its show time ends.
 	/// </summary>
 	private List<Message> Messages = new List<Message>();
+
+	/// <summary>
+	/// When the entry at index 0 was or will be shown.
+	/// </summary>
+	private float headStart;
 
 	private bool isMoveTipShowed;
 
@@ -186,16 +191,22 @@ public class MessageBox : Singleton<MessageBox>, IDestroyable
 	{
 		this.BigMessage.SetActive(false);
 		this.Handler.SetActive(false);
+		this.headStart = Time.time + this.Messages[0].MessageDelayAfter;
 		this.Messages.RemoveAt(0);
 	}
 
 	/// <summary>
 	/// The wait is the sum of show time plus delay for every queued entry, including the one on
-	/// screen. With one default entry queued (2 + 0.3), the new message is shown 2.3 s later.
+	/// screen, less the time since that entry was shown. With one default entry queued and shown
+	/// 1 s ago (2 + 0.3 - 1), the new message is shown 1.3 s later.
 	/// </summary>
 	public void ShowMessage(string message, MessageBox.MessageType mtype = MessageBox.MessageType.TextOnly, float timer = 2f, float delayafter = 0.3f)
 	{
-		float num = 0f;
+		if (this.Messages.Count == 0)
+		{
+			this.headStart = Time.time;
+		}
+		float num = this.headStart - Time.time;
 		for (int i = 0; i < this.Messages.Count; i++)
 		{
 			num += this.Messages[i].MessageShowTime + this.Messages[i].MessageDelayAfter;

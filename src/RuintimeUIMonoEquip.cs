@@ -241,16 +241,16 @@ public class RuintimeUIMonoEquip : RuntimeUIMonoShopCommon
         // Plus is true when the weapon accepts at least one scope the player has not bought. For
         // example, a weapon with acog and pdp2st sights and only acog bought gives true.
         bool Plus = ((IsCP70301Weapon && !IsCP70301Iap) || (IsPDP2STWeapon && !IsPDP2STIap) || (IsAcogWeapon && !IsAcogIap));
-        // The dropdown is shown only when the item lists more than one attachment.
-        CurrentWeaponSlot.SightsDropdown.SetActive(CurrentWeaponSlot.CurrentItem.ItemObject.Attachments.Count > 1);
+        // The dropdown is shown only when the item lists more than one sight.
+        CurrentWeaponSlot.SightsDropdown.SetActive(CurrentWeaponSlot.CurrentItem.ItemObject.Sights.Count > 1);
         List<Dropdown.OptionData> options = new List<Dropdown.OptionData>();
         for (int i = 0; i < CurrentWeaponSlot.CurrentItem.ItemObject.Sights.Count; i++)
         {
             Weapon.SightType type = CurrentWeaponSlot.CurrentItem.ItemObject.Sights[i].Type;
-            // none and iron are always offered; any other sight appears only once its scope_
-            // purchase is owned. For sights [iron, cp70301, acog] with only acog bought, the
-            // options are iron and acog.
-            if (type == Weapon.SightType.none || type == Weapon.SightType.iron ||
+            // none, iron and dot are always offered, as in the shop; any other sight appears only
+            // once its scope_ purchase is owned. For sights [iron, cp70301, acog] with only acog
+            // bought, the options are iron and acog.
+            if (type == Weapon.SightType.none || type == Weapon.SightType.iron || type == Weapon.SightType.dot ||
                 Singleton<Dispather>.GetInstance().Shop.CheckIAP("scope_" + type.ToString()))
             {
                 options.Add(new Dropdown.OptionData(type.ToString()));
@@ -303,6 +303,10 @@ public class RuintimeUIMonoEquip : RuntimeUIMonoShopCommon
         CurrentWeaponSlot.Silencer.interactable = IsSilencerIAP;
         CurrentWeaponSlot.Laser.interactable = IsLaserIAP;
 
+        // Old listeners are dropped first, so setting isOn below saves nothing and redraws nothing.
+        CurrentWeaponSlot.Glauncher.onValueChanged.RemoveAllListeners();
+        CurrentWeaponSlot.Silencer.onValueChanged.RemoveAllListeners();
+        CurrentWeaponSlot.Laser.onValueChanged.RemoveAllListeners();
         CurrentWeaponSlot.Glauncher.isOn = PlayerBinaryDataManager.WeaponsData.GetGrenadeLaucher(CurrentWeaponSlot.CurrentItem.SKU) && IsGrenadeLauncherIAP;
         CurrentWeaponSlot.Silencer.isOn = PlayerBinaryDataManager.WeaponsData.GetSilencer(CurrentWeaponSlot.CurrentItem.SKU) && IsSilencerIAP;
         CurrentWeaponSlot.Laser.isOn = PlayerBinaryDataManager.WeaponsData.GetLaser(CurrentWeaponSlot.CurrentItem.SKU) && IsLaserIAP;
@@ -312,7 +316,6 @@ public class RuintimeUIMonoEquip : RuntimeUIMonoShopCommon
         CurrentWeaponSlot.Silencer.graphic.gameObject.SetActive(CurrentWeaponSlot.Silencer.isOn);
         CurrentWeaponSlot.Laser.graphic.gameObject.SetActive(CurrentWeaponSlot.Laser.isOn);
 
-        CurrentWeaponSlot.Glauncher.onValueChanged.RemoveAllListeners();
         // Saves the new state under this item's SKU, writes the prefs and redraws through
         // FillData.
         CurrentWeaponSlot.Glauncher.onValueChanged.AddListener((v) =>
@@ -322,7 +325,6 @@ public class RuintimeUIMonoEquip : RuntimeUIMonoShopCommon
             PlayerBinaryDataManager.SaveBinaryPrefs();
             FillData();
         });
-        CurrentWeaponSlot.Silencer.onValueChanged.RemoveAllListeners();
         CurrentWeaponSlot.Silencer.onValueChanged.AddListener((v) =>
         {
             CurrentWeaponSlot.Silencer.graphic.gameObject.SetActive(v);
@@ -330,7 +332,6 @@ public class RuintimeUIMonoEquip : RuntimeUIMonoShopCommon
             PlayerBinaryDataManager.SaveBinaryPrefs();
             FillData();
         });
-        CurrentWeaponSlot.Laser.onValueChanged.RemoveAllListeners();
         CurrentWeaponSlot.Laser.onValueChanged.AddListener((v) =>
         {
             CurrentWeaponSlot.Laser.graphic.gameObject.SetActive(v);

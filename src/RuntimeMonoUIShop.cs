@@ -595,7 +595,7 @@ public class RuntimeMonoUIShop : RuntimeUIMonoShopCommon
         // has not been bought.
         var showPlus = (cpCanBeUsed && cpPurchased == false) || (pdpCanBeUsed && pdpPurchased == false) || (acogCanBeUsed && acogPurchased == false);
         
-        CurrentWeaponSlot.SightsDropdown.SetActive(CurrentWeaponSlot.CurrentItem.ItemObject.Attachments.Count > 1);
+        CurrentWeaponSlot.SightsDropdown.SetActive(CurrentWeaponSlot.CurrentItem.ItemObject.Sights.Count > 1);
 
         List<Dropdown.OptionData> sights = new List<Dropdown.OptionData>();
         for (int i = 0; i < CurrentWeaponSlot.CurrentItem.ItemObject.Sights.Count; i++)
@@ -685,6 +685,10 @@ public class RuntimeMonoUIShop : RuntimeUIMonoShopCommon
             CurrentWeaponSlot.Laser.interactable = laserPurchased;
             
             
+            // Old listeners are dropped first, so setting isOn below saves nothing and redraws nothing.
+            CurrentWeaponSlot.Glauncher.onValueChanged.RemoveAllListeners();
+            CurrentWeaponSlot.Silencer.onValueChanged.RemoveAllListeners();
+            CurrentWeaponSlot.Laser.onValueChanged.RemoveAllListeners();
             CurrentWeaponSlot.Glauncher.isOn =
                 PlayerBinaryDataManager.WeaponsData.GetGrenadeLaucher(CurrentWeaponSlot.CurrentItem.SKU) && grenadelauncherPurchased;
 
@@ -700,7 +704,6 @@ public class RuntimeMonoUIShop : RuntimeUIMonoShopCommon
             CurrentWeaponSlot.Silencer.graphic.gameObject.SetActive(CurrentWeaponSlot.Silencer.isOn);
             CurrentWeaponSlot.Laser.graphic.gameObject.SetActive(CurrentWeaponSlot.Laser.isOn);
 
-            CurrentWeaponSlot.Glauncher.onValueChanged.RemoveAllListeners();
             CurrentWeaponSlot.Glauncher.onValueChanged.AddListener(v =>
             {
                 CurrentWeaponSlot.Glauncher.graphic.gameObject.SetActive(v);
@@ -709,7 +712,6 @@ public class RuntimeMonoUIShop : RuntimeUIMonoShopCommon
                 FillData();
             });
             
-            CurrentWeaponSlot.Silencer.onValueChanged.RemoveAllListeners();
             CurrentWeaponSlot.Silencer.onValueChanged.AddListener(v =>
             {
                 CurrentWeaponSlot.Silencer.graphic.gameObject.SetActive(v);
@@ -717,7 +719,6 @@ public class RuntimeMonoUIShop : RuntimeUIMonoShopCommon
                 PlayerBinaryDataManager.SaveBinaryPrefs();
                 FillData();
             });
-            CurrentWeaponSlot.Laser.onValueChanged.RemoveAllListeners();
             CurrentWeaponSlot.Laser.onValueChanged.AddListener(v =>
             {
                 CurrentWeaponSlot.Laser.graphic.gameObject.SetActive(v);

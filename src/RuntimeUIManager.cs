@@ -680,7 +680,7 @@ public class RuntimeUIManager : Singleton<RuntimeUIManager> {
         Transform TimeData = StatData.BuildRect("TimeData").AddText(Singleton<StatisticsManager>.GetInstance().GetTimeAsString(), MainStyle);
         Transform HeadshotsData = StatData.BuildRect("HeadshotsData").AddText(GetPercentage(Singleton<StatisticsManager>.GetInstance().HeadShots, Singleton<StatisticsManager>.GetInstance().Shots), MainStyle);
         Transform ArmshotsData = StatData.BuildRect("ArmshotsData").AddText(GetPercentage(Singleton<StatisticsManager>.GetInstance().ArmShots, Singleton<StatisticsManager>.GetInstance().Shots), MainStyle);
-        Transform LegShotsData = StatData.BuildRect("LegShotsData").AddText(GetPercentage(Singleton<StatisticsManager>.GetInstance().LegShots/8, Singleton<StatisticsManager>.GetInstance().Shots), MainStyle);
+        Transform LegShotsData = StatData.BuildRect("LegShotsData").AddText(GetPercentage(Singleton<StatisticsManager>.GetInstance().LegShots, Singleton<StatisticsManager>.GetInstance().Shots), MainStyle);
 
         // Two fixed columns with a vertical start axis. With 14 children this gives 7 rows: titles
         // on the left, values on the right, each cell 150 by 30.

@@ -409,9 +409,9 @@ public abstract class RuntimeUIMonoShopCommon : RuntimeMonoUI
       .BuildRect("Content", new Vector2(0.0f, 1.0f), new Vector4(0.0f, 0.0f, 0.0f, 1.0f), new Vector4(0.0f, 0.0f, -1000, 0.0f))
       .AddHLayout(0, new RectOffset(0, 0, 0, 0), false, true, TextAnchor.UpperLeft);
     
-    // The three filters decide the display order. Together they cover each item that is bought, or
-    // is neither bought nor equipped.
-    List<StoreItem> BuyedEquiped = items.FindAll(item => item.isBuyed && item.isEquiped == true);
+    // The three filters decide the display order. Together they cover every item, as the vertical
+    // list shows each one that is bought or equipped.
+    List<StoreItem> BuyedEquiped = items.FindAll(item => item.isEquiped == true);
     List<StoreItem> BuyedUnequiped = items.FindAll(item => item.isBuyed && item.isEquiped == false);
     List<StoreItem> Unbuyed = items.FindAll(item => item.isBuyed == false && item.isEquiped == false);
     

@@ -142,16 +142,13 @@ public class UI_Control : MonoBehaviour {
 
         if (!Singleton<Dispather>.GetInstance().Shop.Loaded)
         {
-            // Before the shop has loaded, this path creates a shop screen named "Equip" and hides
-            // the main menu; once it has loaded, the else branch creates the equip type and leaves
-            // the menu as it is.
+            // Before the shop has loaded, the equip screen is created once it has; either way the
+            // menu is left as it is.
             Singleton<Dispather>.GetInstance().Shop.OnShopLoaded += () =>
             {
                 Singleton<RuntimeUIManager>.GetInstance().AsyncCall(() =>
                 {
-                    RuntimeMonoUI.Create<RuntimeMonoUIShop>("Equip", null);
-                    MainUI.SetActive(false);
-                    ShopBackground.SetActive(true);
+                    RuntimeMonoUI.Create<RuintimeUIMonoEquip>("Equip", null);
                 });
             };
 

@@ -194,6 +194,18 @@ public class ScriptRulesTests
         Run("wait 1");
         Assert.Null(Game.Find("BigMessage"));
 
+        // One message queued just before the one on screen hides and one just after: each shows in turn.
+        box.ShowMessage("A", MessageBox.MessageType.TextOnly, 1, 0.3f);
+        Run("wait 0.5");
+        box.ShowMessage("B", MessageBox.MessageType.TextOnly, 1, 0.3f);
+        Run("wait 0.3");
+        box.ShowMessage("C", MessageBox.MessageType.TextOnly, 1, 0.3f);
+        Run("wait 0.2");
+        Assert.Equal("B", Text("MessageText"));
+        Run("wait 1.1");
+        Assert.Equal("C", Text("MessageText"));
+        Run("wait 1");
+
         box.ShowInteractTip();
         PlayerBinaryDataManager.SettingsData.Tutorial = true;
         box.ShowInteractTip();

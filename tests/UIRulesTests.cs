@@ -27,7 +27,7 @@ public class UIRulesTests
         ui.Statistics.SetActive(true);
         Assert.Equal("0%", results.Accuracy.text);
         ui.Statistics.SetActive(false);
-        Stats(9, 7, 2, 16, 0);
+        Stats(9, 7, 2, 2, 0);
         ui.Statistics.SetActive(true);
         Assert.Equal(new[] { "77%", "22%", "22%" }, new[] { results.Accuracy, results.Headshots, results.Legshots }.Select(t => t.text));
 

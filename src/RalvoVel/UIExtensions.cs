@@ -64,7 +64,7 @@ namespace RalvoVel
         public static Transform BuildRect(this Transform parent, string name, Vector4 Anchors, Vector4 Offsets)                //Cree un cadre graphique
         {
             GameObject g = new GameObject(name);
-            g.transform.SetParent(parent);
+            g.transform.SetParent(parent, false);
             // Adding RectTransform replaces the plain Transform, so g.transform returned below is
             // a RectTransform; callers rely on this when they cast with "as RectTransform".
             RectTransform rect = g.AddComponent<RectTransform>();
@@ -87,7 +87,7 @@ namespace RalvoVel
         public static Transform BuildRect(this Transform parent, string name, Vector2 pivot, Vector4 Anchors, Vector4 Offsets)      //identique, avec pivot
         {
             GameObject g = new GameObject(name);
-            g.transform.SetParent(parent);
+            g.transform.SetParent(parent, false);
             RectTransform rect = g.AddComponent<RectTransform>();
             rect.pivot = pivot;
             rect.anchorMax = new Vector2(Anchors.y, Anchors.w);
@@ -384,7 +384,7 @@ namespace RalvoVel
             Transform hScroll = t.BuildRect("HScroll", new Vector4(0, 1, 0, 0), new Vector4(0, 0, -17.5f, 17.5f));
             hScroll.AddImage(style.ForegroundColor, (Sprite)null);
             Scrollbar hscrollbar = hScroll.gameObject.AddComponent<Scrollbar>();
-            hscrollbar.direction = Scrollbar.Direction.BottomToTop;
+            hscrollbar.direction = Scrollbar.Direction.LeftToRight;
             hscrollbar.transition = Selectable.Transition.None;
 
             Transform hScrollHandle = hScroll.BuildRect("Handle", UIStyleDefault.FillRect, UIStyleDefault.ZeroOffset);
