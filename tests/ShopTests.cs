@@ -39,6 +39,14 @@ public class ShopTests
         return Game.Find(name).GetComponent<TextMeshProUGUI>().text;
     }
 
+    /// <summary>
+    /// The options of the one sight dropdown on screen.
+    /// </summary>
+    static string[] SightOptions()
+    {
+        return UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Dropdown>().Single().options.Select(o => o.text).ToArray();
+    }
+
     [Fact]
     public void S1_ShopTriesBuysEquipsAndCloses()
     {
@@ -50,7 +58,7 @@ public class ShopTests
         Assert.True(Shop.CheckIAP("weapon_sg_m1014"));
         Game.Do("click AA-12");
         Assert.Equal("Model: AA-12", Text("ItemName"));
-        Assert.Equal(new[] { "iron", "dot" }, UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Dropdown>().Single().options.Select(o => o.text));
+        Assert.Equal(new[] { "iron", "dot" }, SightOptions());
         Assert.Equal("2,166", Text("ItemPriceText"));
         Game.Do("click BuyButton");
         Game.Do("click OK");
@@ -70,7 +78,7 @@ public class ShopTests
         Fresh();
         Own(IAPid.weapon_p_cz75);
         Game.Do("click EquipButton");
-        Assert.Equal(new[] { "iron", "dot" }, UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Dropdown>().Single().options.Select(o => o.text));
+        Assert.Equal(new[] { "iron", "dot" }, SightOptions());
         Game.Do("click CZ 75");
         Assert.Equal("weapon_p_cz75", Weapons.LightWeapon);
         Game.Do("click ShopButton");
