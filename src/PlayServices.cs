@@ -7,8 +7,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using GooglePlayGames;
-using System.Collections;
-using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;

@@ -330,7 +330,6 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
                 // first entry. An example is the -1 that EndOfLevel writes into the next level's
                 // data.
                 default:
-                    {}
                     break;
             }
 
@@ -380,18 +379,18 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
     {
         // Finds the player by the Player tag and also copies Point's rotation, which
         // TeleportPlayerTo does not do.
-        Transform MainCamera =  GameObject.FindGameObjectWithTag("Player").transform;
+        Transform player =  GameObject.FindGameObjectWithTag("Player").transform;
         Ray checkMentRay = new Ray(Point.position, Vector3.down);
         RaycastHit hit;
         Physics.Raycast(checkMentRay, out hit, 10);
 
-        CharacterController cc = MainCamera.gameObject.GetComponent<CharacterController>();
+        CharacterController cc = player.gameObject.GetComponent<CharacterController>();
 
         Vector3 v3 = hit.point - cc.center;
         v3 += new Vector3(0, cc.height / 2 + Mathf.Epsilon, 0);
         
-        MainCamera.position = v3;
-        MainCamera.rotation = Point.rotation;
+        player.position = v3;
+        player.rotation = Point.rotation;
     }
 
     /// <summary>
@@ -520,7 +519,7 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
 
         // The original casing is kept for string arguments such as object names, while the lowered
         // copy drives type detection.
-        string temp = input; //Passing string without lowering case
+        string originalInput = input; //Passing string without lowering case
 
         input = input.ToLower();
 
@@ -548,7 +547,7 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
                 // kept; "2.5" matches and becomes 2.5f.
                 if (!regex.IsMatch(input))
                 {
-                    LevelScript.Add(new ScriptEditor.ReflectedScriptEntry(MethodName, temp, isSkippable));
+                    LevelScript.Add(new ScriptEditor.ReflectedScriptEntry(MethodName, originalInput, isSkippable));
                     break;
                 }
                 LevelScript.Add(new ReflectedScriptEntry(MethodName, Convert.ToSingle(input, CultureInfo.InvariantCulture), isSkippable));
@@ -592,7 +591,7 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
         Agent_Human ah = Camera.main.GetComponent<Agent_Human>();
         for (int i = 0; i < n; i++)
         {
-            ah.CollectAmmo(1);
+            ah.CollectAmmo((int)Weapon.AmmoType.Heavy);
         }
         NextStep();
     }
@@ -602,7 +601,7 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
         Agent_Human ah = Camera.main.GetComponent<Agent_Human>();
         for (int i = 0; i < n; i++)
         {
-            ah.CollectAmmo(-2);
+            ah.CollectAmmo((int)Weapon.AmmoType.Battery);
         }
         NextStep();
     }
@@ -612,7 +611,7 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
         Agent_Human ah = Camera.main.GetComponent<Agent_Human>();
         for (int i = 0; i < n; i++)
         {
-            ah.CollectAmmo(9);
+            ah.CollectAmmo((int)Weapon.AmmoType.Grenade);
         }
         NextStep();
     }
@@ -622,7 +621,7 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
         Agent_Human ah = Camera.main.GetComponent<Agent_Human>();
         for (int i = 0; i < n; i++)
         {
-            ah.CollectAmmo(-1);
+            ah.CollectAmmo((int)Weapon.AmmoType.Medkit);
         }
         NextStep();
     }
@@ -634,7 +633,7 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
     void InfinityFlashlight()
     {
         Agent_Human ah = Camera.main.GetComponent<Agent_Human>();
-        ah.CollectAmmo(-2);
+        ah.CollectAmmo((int)Weapon.AmmoType.Battery);
         ah.Flashlight.CollectableClipID = Weapon.AmmoType.None;
         ah.Flashlight.FlashlightOn();
         NextStep();
@@ -646,8 +645,8 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
     /// </summary>
     void DisableMoving()
     {
-        Joystick[] array2 = UnityEngine.Object.FindObjectsOfType<Joystick>();
-        foreach (Joystick joystick in array2)
+        Joystick[] joysticks = UnityEngine.Object.FindObjectsOfType<Joystick>();
+        foreach (Joystick joystick in joysticks)
         {
             if (joystick.ControllerType == Joystick.JoystickType.Movement)
             {
@@ -659,8 +658,8 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
 
     void EnableMoving()
     {
-        Joystick[] array2 = UnityEngine.Object.FindObjectsOfType<Joystick>();
-        foreach (Joystick joystick in array2)
+        Joystick[] joysticks = UnityEngine.Object.FindObjectsOfType<Joystick>();
+        foreach (Joystick joystick in joysticks)
         {
             if (joystick.ControllerType == Joystick.JoystickType.Movement)
             {
@@ -830,7 +829,6 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
             StartCoroutine(ShakeThat(Singleton<CharacterMoveAndLook>.GetInstance().ShakeAmplitude/10 / n));
         }
         NextStep();
-        return;
     }
 
     IEnumerator ShakeThat(float delta)
@@ -895,7 +893,7 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
 
     void Explode(string ObjectName)
     {
-        GameObject go = GameObject.Find(ObjectName) as GameObject;
+        GameObject go = GameObject.Find(ObjectName);
         Singleton<EffectManager>.GetInstance().InstantiateEffect("Explosion", go.transform.position, Vector3.up);
         NextStep();
     }
@@ -906,7 +904,7 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
     /// </summary>
     void SpawnMob(string ObjectName)
     {
-        SpawnPoint point = (GameObject.Find(ObjectName) as GameObject).GetComponent<SpawnArea>().GetRandomPoint();
+        SpawnPoint point = (GameObject.Find(ObjectName)).GetComponent<SpawnArea>().GetRandomPoint();
         if (point != null)
             Singleton<Dispather>.GetInstance().Respawner.SpawnMob(point);
         NextStep();

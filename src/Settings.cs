@@ -117,12 +117,12 @@ public class Settings : MonoBehaviour
         Fields.Add(new SeetingsDivider("<Audio>"));
         // Volume sliders run from -20 to 0, and the value goes straight to the mixer, so 0 is full
         // level and -20 the quietest setting the menu allows.
-        Fields.Add(new SettingsSlider("<Music volume>", OnMusicValueChanged, -20, 0, (float) PlayerBinaryDataManager.SettingsData.MusicLevel));
-        Fields.Add(new SettingsSlider("<Sound volume>", OnSoundValueChanged, -20, 0, (float) PlayerBinaryDataManager.SettingsData.SoundLevel));
+        Fields.Add(new SettingsSlider("<Music volume>", OnMusicValueChanged, -20, 0, PlayerBinaryDataManager.SettingsData.MusicLevel));
+        Fields.Add(new SettingsSlider("<Sound volume>", OnSoundValueChanged, -20, 0, PlayerBinaryDataManager.SettingsData.SoundLevel));
 
         Fields.Add(new SeetingsDivider("<Controls>"));
         // Sensitivity is a continuous slider from 0 to 3.
-        Fields.Add(new SettingsSlider("<Sensitivity>", OnSensitivityValueChanged, 0, 3, (float) PlayerBinaryDataManager.SettingsData.SensitivityLevel));
+        Fields.Add(new SettingsSlider("<Sensitivity>", OnSensitivityValueChanged, 0, 3, PlayerBinaryDataManager.SettingsData.SensitivityLevel));
         Fields.Add(new SettingsToggle("<Auto fire>", OnAutofireValueToggled, PlayerBinaryDataManager.SettingsData.AutoFire));
 
         Fields.Add(new SeetingsDivider("<Game>"));
@@ -160,40 +160,40 @@ public class Settings : MonoBehaviour
                 var name = row.GetComponentInChildren<TextMeshProUGUI>();
                 name.text = Singleton<LocalizationManager>.GetInstance().Localize(field.description);
 
-                var res = field as SettingsSlider;
+                var sliderField = field as SettingsSlider;
 
-                if (res != null)
+                if (sliderField != null)
                 {
                     // The range is set before the value because Slider clamps to its current
                     // range: a music start of -10 set against the default range of 0 to 1 would
                     // become 0.
-                    slider.minValue = res.minValue;
-                    slider.maxValue = res.maxValue;
-                    slider.value = res.startValue;
-                    slider.wholeNumbers = res.wholenumbers;
+                    slider.minValue = sliderField.minValue;
+                    slider.maxValue = sliderField.maxValue;
+                    slider.value = sliderField.startValue;
+                    slider.wholeNumbers = sliderField.wholenumbers;
 
                     // The listener is added after the start value is set, so loading the saved
                     // value does not call the handler and write the settings again.
-                    if (res.onValueChanged != null)
+                    if (sliderField.onValueChanged != null)
                     {
-                        slider.onValueChanged.AddListener(res.onValueChanged.Invoke);
+                        slider.onValueChanged.AddListener(sliderField.onValueChanged.Invoke);
                     }
 
                     slider.gameObject.SetActive(true);
                     toggle.gameObject.SetActive(false);
                 }
 
-                var res2 = field as SettingsToggle;
+                var toggleField = field as SettingsToggle;
 
-                if (res2 != null)
+                if (toggleField != null)
                 {
                     // isOn is set before the listener is added, for the same reason as with the
                     // slider.
-                    toggle.isOn = res2.startValue;
+                    toggle.isOn = toggleField.startValue;
 
-                    if (res2.onValueToggled != null)
+                    if (toggleField.onValueToggled != null)
                     {
-                        toggle.onValueChanged.AddListener(res2.onValueToggled.Invoke);
+                        toggle.onValueChanged.AddListener(toggleField.onValueToggled.Invoke);
                     }
 
                     slider.gameObject.SetActive(false);

@@ -296,11 +296,10 @@ namespace RalvoVel
         public static Transform AddSlider(this Transform t, float minValue = 0, float maxValue = 1, float value = 0, bool hasHandle = true, UIStyle style = null, UnityAction<float> onValueChanged = null)  //Ajoute Un slider constructible
         {
             if (style == null) style = new UIStyle();
-            // The background rect is only drawn; it is not handed to the slider, and the local
-            // variable is reused for the fill below.
-            RectTransform fill = t.BuildRect("Background", UIStyleDefault.FillRect, UIStyleDefault.ZeroOffset).AddImage(style.BackgroundColor, (Sprite)null) as RectTransform;
+            // The background rect is only drawn; it is not handed to the slider.
+            t.BuildRect("Background", UIStyleDefault.FillRect, UIStyleDefault.ZeroOffset).AddImage(style.BackgroundColor, (Sprite)null);
             Slider slider = t.gameObject.AddComponent<Slider>();
-            fill = t.BuildRect("Fill", UIStyleDefault.FillRect, UIStyleDefault.ZeroOffset).AddImage(style.ForegroundColor, (Sprite)null) as RectTransform;
+            RectTransform fill = t.BuildRect("Fill", UIStyleDefault.FillRect, UIStyleDefault.ZeroOffset).AddImage(style.ForegroundColor, (Sprite)null) as RectTransform;
             slider.fillRect = fill;
             if (hasHandle)
             {
