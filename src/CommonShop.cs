@@ -109,7 +109,7 @@ public abstract class CommonShop : MonoBehaviour, IShop
                             default: maxSize = 2.5f; break;
                         }
 
-                        wPivot.transform.localScale = Vector3.one * (maxSize / GetZSize(wObj));
+                        wPivot.transform.localScale = Vector3.one * (maxSize / GetMaxSize(wObj));
                         wPivot.transform.localRotation = Quaternion.Euler(new Vector3(-10f, 0f, 0f));
                         wPivot.SetActive(false);
                     }
@@ -150,7 +150,7 @@ public abstract class CommonShop : MonoBehaviour, IShop
         return WeaponObject.GetComponent<BoxCollider>().center;
     }
 
-    public float GetZSize(GameObject WeaponObject)
+    public float GetMaxSize(GameObject WeaponObject)
     {
         Vector3 size = WeaponObject.GetComponent<BoxCollider>().size;
         return Mathf.Max(size.x, size.y, size.z);

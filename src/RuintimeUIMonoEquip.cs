@@ -134,7 +134,6 @@ public class RuintimeUIMonoEquip : RuntimeUIMonoShopCommon
         Transform ItemPropertiesList = UIExtensions.AddVLayout(
             UIExtensions.BuildRect(slotInfo, "ItemPropertiesList", new Vector4(0.0f, 0.45f, 0.2f, 0.5f), new Vector4(0, 0, -140f, 0)),
             3, new RectOffset(10, 10, 10, 5), true, false, TextAnchor.UpperLeft);
-        Weapon itemObject = CurrentSlot.CurrentItem.ItemObject;
         // Property texts start empty; only their references are kept here for later filling.
         BuildItemProperty(ItemPropertiesList, "<Caliber>", "", out CurrentSlot.Caliber, 10, 11);
         BuildItemProperty(ItemPropertiesList, "<Accuracy>", "", out CurrentSlot.Accuracy, 10, 11);
@@ -262,8 +261,8 @@ public class RuintimeUIMonoEquip : RuntimeUIMonoShopCommon
         // -1 when the saved sight is not listed.
         CurrentWeaponSlot.Sights.value = CurrentWeaponSlot.Sights.options.FindIndex(s =>
         {
-            Weapon.SightType intType = (Weapon.SightType)(int)Enum.Parse(typeof(Weapon.SightType), s.text);
-            return (int)intType == PlayerBinaryDataManager.WeaponsData.GetSight(CurrentWeaponSlot.CurrentItem.SKU);
+            Weapon.SightType sightType = (Weapon.SightType)Enum.Parse(typeof(Weapon.SightType), s.text);
+            return (int)sightType == PlayerBinaryDataManager.WeaponsData.GetSight(CurrentWeaponSlot.CurrentItem.SKU);
         });
         // Records the index just shown.
         CurrentWeaponSlot.DropDownOldValue = CurrentWeaponSlot.Sights.value;
@@ -272,9 +271,9 @@ public class RuintimeUIMonoEquip : RuntimeUIMonoShopCommon
         {
             // newValue is an option index, so the sight is recovered from that option's text
             // before it is saved and persisted.
-            Weapon.SightType enumtype = (Weapon.SightType)(int)Enum.Parse(typeof(Weapon.SightType), CurrentWeaponSlot.Sights.options[newValue].text);
-            Debug.Log(enumtype.ToString());
-            PlayerBinaryDataManager.WeaponsData.SetSight(CurrentWeaponSlot.CurrentItem.SKU, (int)enumtype);
+            Weapon.SightType sightType = (Weapon.SightType)Enum.Parse(typeof(Weapon.SightType), CurrentWeaponSlot.Sights.options[newValue].text);
+            Debug.Log(sightType.ToString());
+            PlayerBinaryDataManager.WeaponsData.SetSight(CurrentWeaponSlot.CurrentItem.SKU, (int)sightType);
             PlayerBinaryDataManager.SaveBinaryPrefs();
             FillData();
         });

@@ -203,8 +203,6 @@ public class RuntimeMonoUIShop : RuntimeUIMonoShopCommon
             minHeight: 35);
         SelectedWeapon.WeaponClass = classTmp.GetComponent<TextMeshProUGUI>();
         
-        var weapon = SelectedWeapon.CurrentItem.ItemObject;
-        
         BuildItemProperty(itemPropertiesList, "<Caliber>", string.Empty, out SelectedWeapon.Caliber);
         BuildItemProperty(itemPropertiesList, "<Accuracy>", string.Empty, out SelectedWeapon.Accuracy);
         BuildItemProperty(itemPropertiesList, "<FireRate>", string.Empty, out SelectedWeapon.Firerate);
@@ -290,7 +288,7 @@ public class RuntimeMonoUIShop : RuntimeUIMonoShopCommon
         var actionZone = UIExtensions.AddImage(
             UIExtensions.BuildRect(itemInfo, "BuyButton",
                 new Vector4(0.45f, 0.6f, 0, 0.25f),
-                new Vector4(0+0, 0, 15, -15)
+                new Vector4(0, 0, 15, -15)
             ),
             new Color(0, 0.8627451f, 0.07843138f, 1), SvgButton, false, SVGImage.Type.Sliced);
 

@@ -501,13 +501,13 @@ public class RuntimeUIManager : Singleton<RuntimeUIManager> {
         string Title = string.Empty;
         string RightButton = string.Empty;
         Action RightButtonAction = null;
-        Color rapher = Color.white;
+        Color backTint = Color.white;
         switch (endType) {
             case OfflineShop.LevelEndType.Complete:
                 Title = "<LevelCompleted>";
                 RightButton = "<Next>";
                 RightButtonAction = delegate { Singleton<Levels_Manager>.GetInstance().LoadNextLevel(); };
-                rapher = Color.white;
+                backTint = Color.white;
                 break;
             case OfflineShop.LevelEndType.Interrupt:
                 Title = "<GameAborted>";
@@ -515,13 +515,13 @@ public class RuntimeUIManager : Singleton<RuntimeUIManager> {
                 // Interrupt and Die both reload the current level by its ID. Only Complete
                 // advances to the next level.
                 RightButtonAction = delegate { Singleton<Levels_Manager>.GetInstance().LoadLevel(Singleton<Levels_Manager>.GetInstance().currentLevel.ID); };
-                rapher = Color.white;
+                backTint = Color.white;
                 break;
             case OfflineShop.LevelEndType.Die:
                 Title = "<GameOver>";
                 RightButton = "<Replay>";
                 RightButtonAction = delegate { Singleton<Levels_Manager>.GetInstance().LoadLevel(Singleton<Levels_Manager>.GetInstance().currentLevel.ID); };
-                rapher = Color.red;
+                backTint = Color.red;
                 break;
         }
 
@@ -531,7 +531,7 @@ public class RuntimeUIManager : Singleton<RuntimeUIManager> {
         window.Back.GetComponent<Image>().sprite = Singleton<Levels_Manager>.GetInstance().currentLevel.Icon;
         // The tint multiplies the level icon. White leaves the icon unchanged, while red marks a
         // death.
-        window.Back.GetComponent<Image>().color = rapher;
+        window.Back.GetComponent<Image>().color = backTint;
         window.Back.GetComponent<Image>().preserveAspect = false;
 
         DrawStatistics(window);
@@ -699,7 +699,7 @@ public class RuntimeUIManager : Singleton<RuntimeUIManager> {
     /// "66%". A zero total returns "0%" instead of dividing by zero.
     /// </summary>
     string GetPercentage(int part, int full) {
-        return (full != 0 ? (int)((float)part / (float)full * 100f) + "%" : "0%");
+        return (full != 0 ? (int)((float)part / full * 100f) + "%" : "0%");
     }
 
     #endregion

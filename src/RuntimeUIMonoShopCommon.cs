@@ -327,7 +327,6 @@ public abstract class RuntimeUIMonoShopCommon : RuntimeMonoUI
       .AddImage(MainYellow, image, false, SVGImage.Type.Sliced)
       .AddButton(() =>
       {
-        return;
       });
 
     newTab.back = ta_titleImage.gameObject.GetComponent<SVGImage>();
@@ -512,7 +511,7 @@ public abstract class RuntimeUIMonoShopCommon : RuntimeMonoUI
     // Example: 5 rows give 320, so the screen height is used instead.
     ta_content.GetComponent<RectTransform>().sizeDelta = new Vector2(0.0f, Mathf.Max(64 * index, Screen.height));
     
-    Vector4 rect1 = Vector4.zero;
+    Vector4 anchors = Vector4.zero;
     Vector4 offset = Vector4.zero;
     Vector2 pivot = Vector2.zero;
 
@@ -520,13 +519,13 @@ public abstract class RuntimeUIMonoShopCommon : RuntimeMonoUI
     // anchor x 1 with pivot on the right. Any other type keeps the zero vectors.
     if (type == ScrollBarType.Right)
     {
-      rect1 = new Vector4(0.0f, 0.0f, 0.0f, 1.0f);
+      anchors = new Vector4(0.0f, 0.0f, 0.0f, 1.0f);
       offset = new Vector4(0.0f, 1.0f, 0.0f, 0.0f);
       pivot = new Vector2(0.0f, 1.0f);
     }
     if (type == ScrollBarType.Left)
     {
-      rect1 = new Vector4(1.0f, 1.0f, 0.0f, 1.0f);
+      anchors = new Vector4(1.0f, 1.0f, 0.0f, 1.0f);
       offset = new Vector4(-1.0f, 0.0f, 0.0f, 0.0f);
       pivot = new Vector2(1.0f, 1.0f);
     }
@@ -534,7 +533,7 @@ public abstract class RuntimeUIMonoShopCommon : RuntimeMonoUI
     // Same yellow colors as the horizontal strip: 150/255 alpha for the track and full alpha for
     // the handle.
     Transform ta_scrollbar = ta_scrollview
-      .BuildRect("ScrollbarVertical", pivot, rect1, offset)
+      .BuildRect("ScrollbarVertical", pivot, anchors, offset)
       .AddImage(new Color(250f / 255f, 220f / 255f, 20f / 255f, 150f / 255f), SvgFill, false, SVGImage.Type.Simple);
 
     Transform ta_handle = ta_scrollbar
@@ -784,8 +783,6 @@ public abstract class RuntimeUIMonoShopCommon : RuntimeMonoUI
 
     // The out value is the value label; the name label is not returned.
     text = t_value.gameObject.GetComponent<TextMeshProUGUI>();
-    
-    text = t_value.gameObject.GetComponent<TextMeshProUGUI>();
   }
   
   /// <summary>
@@ -849,10 +846,10 @@ public abstract class RuntimeUIMonoShopCommon : RuntimeMonoUI
     // the yellow template edge.
     t_dropdownTemplateViewport.gameObject.AddComponent<Mask>().showMaskGraphic = true;
 
-    Transform t_dropdownTepmlateContent = t_dropdownTemplateViewport
+    Transform t_dropdownTemplateContent = t_dropdownTemplateViewport
       .BuildRect("Content", new Vector2(0.5f, 1.0f), new Vector4(0.0f, 1.0f, 1.0f, 1.0f), new Vector4(0.0f, 0.0f, -28.0f, 0.0f));
 
-    Transform t_dropdownTemplateItem = t_dropdownTepmlateContent
+    Transform t_dropdownTemplateItem = t_dropdownTemplateContent
       .BuildRect("Item", new Vector4(0.0f, 1.0f, 0.5f, 0.5f), new Vector4(0.0f, 0.0f, -15.0f, 15.0f));
 
     Transform t_dropdownTemplateItemToggle = t_dropdownTemplateItem
@@ -926,11 +923,9 @@ public abstract class RuntimeUIMonoShopCommon : RuntimeMonoUI
   protected void BuildSpacer(Transform parent)
   {
     Transform t_spacer = parent
-      .BuildRect("Spacer", new Vector4(0.0f, 0.0f, 1.0f, 1.0f), new Vector4(0.0f, 8.8903112411499023f, -36.0f, -35.0f))
+      .BuildRect("Spacer", new Vector4(0.0f, 0.0f, 1.0f, 1.0f), new Vector4(0.0f, 8.890311f, -36.0f, -35.0f))
       .AddImage(new Color(250f / 255f, 220f / 255f, 20f / 255f, 1.0f), SvgFill, false, SVGImage.Type.Simple)
       .AddLayoutElement(-1f, 1f, -1f, 1f, -1f, -1f);
-
-    return;
   }
 
   protected string Localize(string text)
@@ -1048,24 +1043,22 @@ public abstract class RuntimeUIMonoShopCommon : RuntimeMonoUI
     
 
 
-    var Object = CurrentWeaponSlot.CurrentItem.ItemObject;
-    CurrentWeaponSlot.Caliber.text = Object.Caliber.ToString("N");
+    var weapon = CurrentWeaponSlot.CurrentItem.ItemObject;
+    CurrentWeaponSlot.Caliber.text = weapon.Caliber.ToString("N");
 
     // Accuracy is computed from spread as 90 / (spread × 0.2 + 1) + 10, then truncated. Example:
     // spread 0 gives 100%, and spread 5 gives 90 / 2 + 10 = 55%.
-    float accuracy = 1.0f / ((float)Object.Spread * 0.2f + 1.0f) * 90.0f + 10.0f;
+    float accuracy = 1.0f / (weapon.Spread * 0.2f + 1.0f) * 90.0f + 10.0f;
     CurrentWeaponSlot.Accuracy.text = ((int)accuracy) + "%";
-    CurrentWeaponSlot.Firerate.text = Object.FireRate.ToString("N0");
-    CurrentWeaponSlot.ReloadTime.text = Object.ReloadTime.ToString("N");
+    CurrentWeaponSlot.Firerate.text = weapon.FireRate.ToString("N0");
+    CurrentWeaponSlot.ReloadTime.text = weapon.ReloadTime.ToString("N");
 
     // Shows clip size, then clip size × max clips. The total is shown as ∞ when that integer
     // product is zero or below. Example: clip 30 and 4 clips give "30/120", and 0 clips give
     // "30/∞".
-    var Ammo = Object.ClipSize + "/" + (((int)Object.ClipSize) * ((int)Object.MaxClips) < Mathf.Epsilon ? "∞" : string.Concat(((int)Object.ClipSize) * ((int)Object.MaxClips)));
-
-    CurrentWeaponSlot.Ammunition.text = Ammo;
+    CurrentWeaponSlot.Ammunition.text = weapon.ClipSize + "/" + (((int)weapon.ClipSize) * ((int)weapon.MaxClips) < Mathf.Epsilon ? "∞" : string.Concat(((int)weapon.ClipSize) * ((int)weapon.MaxClips)));
     // The N format adds group separators and the current culture's default decimals.
-    CurrentWeaponSlot.Weight.text = Object.Weight.ToString("N");
+    CurrentWeaponSlot.Weight.text = weapon.Weight.ToString("N");
   }
 
   /// <summary>

@@ -246,6 +246,6 @@ public class Statistic_Loader : MonoBehaviour
             return "0%";
         }
 
-        return ((int)(((float)part / (float)full) * 100)) + "%";
+        return ((int)(((float)part / full) * 100)) + "%";
     }
 }

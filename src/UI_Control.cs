@@ -219,14 +219,14 @@ public class UI_Control : MonoBehaviour {
             {
                 // Each button is cloned from the template and given the template's parent, so it
                 // sits in the same layout group.
-                Level level_ = Instantiate(l.gameObject).GetComponent<Level>();
-                level_.gameObject.transform.SetParent(l.gameObject.transform.parent);
+                Level level = Instantiate(l.gameObject).GetComponent<Level>();
+                level.gameObject.transform.SetParent(l.gameObject.transform.parent);
                 // Reset after reparenting, since SetParent without worldPositionStays=false keeps
                 // world scale and can change the local one.
-                level_.gameObject.transform.localScale = Vector3.one;
-                level_.id = Singleton<Levels_Manager>.GetInstance().LevelDictionary[i].ID;
-                level_.SetLevelData();
-                LevelsList.Add(level_);
+                level.gameObject.transform.localScale = Vector3.one;
+                level.id = Singleton<Levels_Manager>.GetInstance().LevelDictionary[i].ID;
+                level.SetLevelData();
+                LevelsList.Add(level);
             }
         }
 
