@@ -201,8 +201,6 @@ public class AI_Agent_Enemy : AI_Agent
             Singleton<NewAI>.GetInstance().AIUnits[NewAIid].Init();
     }
 
-    private static Predicate<Levels_Manager.Level> currentLevelMatch;
-
     private void CheckDie()
     {
         if (Health <= 0)

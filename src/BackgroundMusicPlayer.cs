@@ -11,10 +11,10 @@ public class BackgroundMusicPlayer : MonoBehaviour
 
     IEnumerator Start()
     {
-        List<AudioMixerGroup> Mixer = new List<AudioMixerGroup>();
-        Mixer.AddRange(Resources.FindObjectsOfTypeAll<AudioMixerGroup>());
+        List<AudioMixerGroup> groups = new List<AudioMixerGroup>();
+        groups.AddRange(Resources.FindObjectsOfTypeAll<AudioMixerGroup>());
         AudioSource Source = gameObject.AddComponent<AudioSource>();
-        Source.outputAudioMixerGroup = Mixer.Find(query => query.name == "Music");
+        Source.outputAudioMixerGroup = groups.Find(query => query.name == "Music");
         Source.clip = Music;
         Source.spatialBlend = 0;
         Source.bypassEffects = true;

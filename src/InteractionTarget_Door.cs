@@ -137,7 +137,7 @@ public class InteractionTarget_Door : InteractionTarget
 			{
 				// The open rotation is the stored Euler angles scaled by the direction, so a part
 				// set to open at (0, 90, 0) opens to (0, -90, 0) when the sign is -1.
-				RotatingObjects[i].localRotation = State == _State.Open ? Quaternion.Euler((float)RotationDirection[i]*RotatingObjectsOpen[i]) : Quaternion.Euler(RotatingObjectsClosed[i]);
+				RotatingObjects[i].localRotation = State == _State.Open ? Quaternion.Euler(RotationDirection[i]*RotatingObjectsOpen[i]) : Quaternion.Euler(RotatingObjectsClosed[i]);
 			}
 		}
 

@@ -45,8 +45,7 @@ public class Levels_Manager : Singleton<Levels_Manager>
     {
         LevelData ld = PlayerBinaryDataManager.GetLevelData(id);
         ld.Checkpoints.Clear();
-        LevelData.Checkpoint cp = new LevelData.Checkpoint();
-        ld.Checkpoints.Add(cp);
+        ld.Checkpoints.Add(new LevelData.Checkpoint());
         PlayerBinaryDataManager.SetLevelData(id, ld);
     }
 
@@ -78,9 +77,9 @@ public class Levels_Manager : Singleton<Levels_Manager>
             {
                 PlayerBinaryDataManager.LastLevelID = level.ID;
             }
-            List<AudioMixerGroup> Mixer = new List<AudioMixerGroup>();
-            Mixer.AddRange(Resources.FindObjectsOfTypeAll<AudioMixerGroup>());
-            AudioMixer master = Mixer.Find(query => query.name == "Master").audioMixer;
+            List<AudioMixerGroup> groups = new List<AudioMixerGroup>();
+            groups.AddRange(Resources.FindObjectsOfTypeAll<AudioMixerGroup>());
+            AudioMixer master = groups.Find(query => query.name == "Master").audioMixer;
             master.SetFloat("Sounds", -80f);
             Dispather.GetInstance().Analytics.Send(AnalyticsEvents.Level, new AnalyticsData("levelID", level.ID));
             SceneManager.LoadScene(level.SceneName, LoadSceneMode.Single);
@@ -124,8 +123,7 @@ public class Levels_Manager : Singleton<Levels_Manager>
         LevelData level = PlayerBinaryDataManager.GetLevelData(currentLevel.NextLevelID);
 
         level.Checkpoints.Clear();
-        LevelData.Checkpoint cp = new LevelData.Checkpoint();
-        level.Checkpoints.Add(cp);
+        level.Checkpoints.Add(new LevelData.Checkpoint());
         PlayerBinaryDataManager.SetLevelData(currentLevel.NextLevelID, level);
         if (GetLevelByID(currentLevel.NextLevelID).Locked)
         {

@@ -25,11 +25,11 @@ public class LocalizationManager : Singleton<LocalizationManager>
 		if (LocalizationData == null)
 			InitOnAwake();
 
-		var l = LocalizationData.LocalizationDictionary.Find(query => query.ID == ID);
+		var entry = LocalizationData.LocalizationDictionary.Find(query => query.ID == ID);
 
 		var myLanguage = GetLanguage();
 
-		if (l == null)
+		if (entry == null)
 		{
 			// An unknown key comes back as itself with angle brackets turned into spaces, so
 			// "<Play>" becomes " Play ".
@@ -38,16 +38,16 @@ public class LocalizationManager : Singleton<LocalizationManager>
 
 		// A missing device language, or a row with too few entries, falls back to the English
 		// column; if that also fails, the literal "Language Error" is returned.
-		if (myLanguage == -1 || myLanguage >= l.Localized.Count)
+		if (myLanguage == -1 || myLanguage >= entry.Localized.Count)
 		{
 			myLanguage = LocalizationData.Languages.FindIndex(query => query == SystemLanguage.English);
 		}
-		if (myLanguage == -1 || myLanguage >= l.Localized.Count)
+		if (myLanguage == -1 || myLanguage >= entry.Localized.Count)
 		{
 			return "Language Error";
 		}
 
-		return l.Localized[myLanguage];
+		return entry.Localized[myLanguage];
 	}
 
 	public bool HasLocalization(string ID)

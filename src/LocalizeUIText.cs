@@ -19,7 +19,6 @@ public class LocalizeUIText : MonoBehaviour
 		if (text)
 		{
 			text.text = Singleton<LocalizationManager>.GetInstance().Localize(text.text);
-			return;
 		}
 	}
 }

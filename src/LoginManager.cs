@@ -88,8 +88,6 @@ public class LoginManager : MonoBehaviour
 	private void OnLeaderBoardsLoaded()
 	{
         Singleton<PlayServices>.GetInstance().HideLoader();
-		_playerScore = 0;
-		_arenaScore = 0;
 		_playerScore = (int)Singleton<Dispather>.GetInstance().Leaderboards.GetCurrentPlayerScore(LeaderboardID.PlayersTop);
 		_arenaScore = (int)Singleton<Dispather>.GetInstance().Leaderboards.GetCurrentPlayerScore(LeaderboardID.ArenaTop);
 		Singleton<Dispather>.GetInstance().Leaderboards.PostScore(0, LeaderboardID.PlayersTop);

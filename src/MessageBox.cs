@@ -11,7 +11,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;
-using System.Runtime.CompilerServices;
 
 public class MessageBox : Singleton<MessageBox>, IDestroyable
 {
@@ -82,7 +81,7 @@ public class MessageBox : Singleton<MessageBox>, IDestroyable
 
 	private bool isMoveTipShowed;
 
-	private bool iStopTipShowed;
+	private bool isStopTipShowed;
 
 	private bool isAimTipShowed;
 
@@ -200,19 +199,19 @@ public class MessageBox : Singleton<MessageBox>, IDestroyable
 	/// screen, less the time since that entry was shown. With one default entry queued and shown
 	/// 1 s ago (2 + 0.3 - 1), the new message is shown 1.3 s later.
 	/// </summary>
-	public void ShowMessage(string message, MessageBox.MessageType mtype = MessageBox.MessageType.TextOnly, float timer = 2f, float delayafter = 0.3f)
+	public void ShowMessage(string message, MessageBox.MessageType mtype = MessageBox.MessageType.TextOnly, float timer = DefaultShowTime, float delayafter = DefaultDelayTime)
 	{
 		if (this.Messages.Count == 0)
 		{
 			this.headStart = Time.time;
 		}
-		float num = this.headStart - Time.time;
+		float delay = this.headStart - Time.time;
 		for (int i = 0; i < this.Messages.Count; i++)
 		{
-			num += this.Messages[i].MessageShowTime + this.Messages[i].MessageDelayAfter;
+			delay += this.Messages[i].MessageShowTime + this.Messages[i].MessageDelayAfter;
 		}
 		this.Messages.Add(new Message(message, timer, delayafter, mtype));
-		base.Invoke("Show", num);
+		base.Invoke("Show", delay);
 	}
 
 	/// <summary>
@@ -251,7 +250,7 @@ public class MessageBox : Singleton<MessageBox>, IDestroyable
 			return;
 		}
 		this.isMoveTipShowed = true;
-		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipMove>"), MessageBox.MessageType.Info, 2f, 0.3f);
+		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipMove>"), MessageBox.MessageType.Info, DefaultShowTime, DefaultDelayTime);
 	}
 
 	public void ShowStopTip(bool force = false)
@@ -260,12 +259,12 @@ public class MessageBox : Singleton<MessageBox>, IDestroyable
 		{
 			return;
 		}
-		if (this.iStopTipShowed && !force)
+		if (this.isStopTipShowed && !force)
 		{
 			return;
 		}
-		this.iStopTipShowed = true;
-		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipStop>"), MessageBox.MessageType.Info, 2f, 0.3f);
+		this.isStopTipShowed = true;
+		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipStop>"), MessageBox.MessageType.Info, DefaultShowTime, DefaultDelayTime);
 	}
 
 	public void ShowAimTip(bool force = false)
@@ -279,7 +278,7 @@ public class MessageBox : Singleton<MessageBox>, IDestroyable
 			return;
 		}
 		this.isAimTipShowed = true;
-		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipAim>"), MessageBox.MessageType.Info, 2f, 0.3f);
+		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipAim>"), MessageBox.MessageType.Info, DefaultShowTime, DefaultDelayTime);
 	}
 
 	public void ShowFireTip(bool force = false)
@@ -294,7 +293,7 @@ public class MessageBox : Singleton<MessageBox>, IDestroyable
 		}
 		this.isFireTipShowed = true;
 		// The AutoFire setting chooses between the auto-fire hint and the manual fire hint.
-		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize((!PlayerBinaryDataManager.SettingsData.AutoFire) ? "<TipFire>" : "<TipAutoFire>"), MessageBox.MessageType.Info, 2f, 0.3f);
+		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize((!PlayerBinaryDataManager.SettingsData.AutoFire) ? "<TipFire>" : "<TipAutoFire>"), MessageBox.MessageType.Info, DefaultShowTime, DefaultDelayTime);
 	}
 
 	public void ShowSettingsTip(bool force = false)
@@ -308,7 +307,7 @@ public class MessageBox : Singleton<MessageBox>, IDestroyable
 			return;
 		}
 		this.isSettingsTipShowed = true;
-		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipSettings>"), MessageBox.MessageType.Info, 2f, 0.3f);
+		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipSettings>"), MessageBox.MessageType.Info, DefaultShowTime, DefaultDelayTime);
 	}
 
 	public void ShowInteractTip(bool force = false)
@@ -322,7 +321,7 @@ public class MessageBox : Singleton<MessageBox>, IDestroyable
 			return;
 		}
 		this.isInteractTipShowed = true;
-		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipInteract>"), MessageBox.MessageType.Info, 2f, 0.3f);
+		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipInteract>"), MessageBox.MessageType.Info, DefaultShowTime, DefaultDelayTime);
 	}
 
 	public void ShowMedkitTip(bool force = false)
@@ -336,7 +335,7 @@ public class MessageBox : Singleton<MessageBox>, IDestroyable
 			return;
 		}
 		this.isMedkitTipShowed = true;
-		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipMedkit>"), MessageBox.MessageType.Info, 2f, 0.3f);
+		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipMedkit>"), MessageBox.MessageType.Info, DefaultShowTime, DefaultDelayTime);
 	}
 
 	public void ShowGrenadeTip(bool force = false)
@@ -350,7 +349,7 @@ public class MessageBox : Singleton<MessageBox>, IDestroyable
 			return;
 		}
 		this.isGrenadeTipShowed = true;
-		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipGrenade>"), MessageBox.MessageType.Info, 2f, 0.3f);
+		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipGrenade>"), MessageBox.MessageType.Info, DefaultShowTime, DefaultDelayTime);
 	}
 
 	public void ShowSilenceTip(bool force = false)
@@ -364,7 +363,7 @@ public class MessageBox : Singleton<MessageBox>, IDestroyable
 			return;
 		}
 		this.isSilenceTipShowed = true;
-		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipSilence>"), MessageBox.MessageType.Info, 2f, 0.3f);
+		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipSilence>"), MessageBox.MessageType.Info, DefaultShowTime, DefaultDelayTime);
 	}
 
 	public void ShowFlashlightTip(bool force = false)
@@ -378,7 +377,7 @@ public class MessageBox : Singleton<MessageBox>, IDestroyable
 			return;
 		}
 		this.isFlashlightTipShowed = true;
-		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipFlashlight>"), MessageBox.MessageType.Info, 2f, 0.3f);
+		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipFlashlight>"), MessageBox.MessageType.Info, DefaultShowTime, DefaultDelayTime);
 	}
 
 	public void ShowArrowTip(bool force = false)
@@ -393,6 +392,6 @@ public class MessageBox : Singleton<MessageBox>, IDestroyable
 		}
 		this.isArrowTipShowed = true;
 		// This tip uses the "<TipNavigation>" key.
-		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipNavigation>"), MessageBox.MessageType.Info, 2f, 0.3f);
+		this.ShowMessage(Singleton<LocalizationManager>.GetInstance().Localize("<TipNavigation>"), MessageBox.MessageType.Info, DefaultShowTime, DefaultDelayTime);
 	}
 }
