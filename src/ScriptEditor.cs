@@ -904,7 +904,7 @@ public class ScriptEditor : Singleton<ScriptEditor>, IDestroyable
     /// </summary>
     void SpawnMob(string ObjectName)
     {
-        SpawnPoint point = (GameObject.Find(ObjectName)).GetComponent<SpawnArea>().GetRandomPoint();
+        SpawnPoint point = GameObject.Find(ObjectName).GetComponent<SpawnArea>().GetRandomPoint();
         if (point != null)
             Singleton<Dispather>.GetInstance().Respawner.SpawnMob(point);
         NextStep();
